@@ -23,7 +23,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 System.Windows.Input.MouseWheelEventArgs eventArg = new System.Windows.Input.MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta)
                 {
-                    RoutedEvent = System.Windows.Controls.Primitives.ScrollViewer.MouseWheelEvent,
+                    RoutedEvent = System.Windows.Controls.ScrollViewer.MouseWheelEvent,
                     Source = sender
                 };
                 (sender as System.Windows.Controls.ListBox).RaiseEvent(eventArg);

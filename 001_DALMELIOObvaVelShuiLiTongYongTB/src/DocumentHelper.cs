@@ -14,7 +14,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     /// Caches viewer controls per file path, so reopening a file reuses its control instead of
     /// creating a new one.
     /// </summary>
-    class DocumentHelper
+    static class DocumentHelper
     {
         private static Dictionary<string, HtmlBrowser> HtmlsCache = new Dictionary<string, HtmlBrowser>();
         private static SortedList<string, PdfBrowser> PdfsCache = new SortedList<string, PdfBrowser>();
@@ -27,7 +27,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// <param name="model"></param>
         /// <param name="bookmark"></param>
         /// <returns></returns>
-        public static UserControl OpenHtml(string file, HtmlPageModel model, string bookmark = null)
+        public static UserControl OpenHtml(this string file, HtmlPageModel model, string bookmark = null)
         {
             if (string.IsNullOrEmpty(file) || !File.Exists(file))
             {
@@ -213,7 +213,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         /// <param name="filepath"></param>
         /// <returns></returns>
-        public static bool isSignature(string filepath)
+        public static bool isSignature(this string filepath)
         {
             return false;
         }
@@ -269,7 +269,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// <param name="file"></param>
         /// <param name="ext"></param>
         /// <returns></returns>
-        public static bool IsType(string file, string ext)
+        public static bool IsType(this string file, string ext)
         {
             return file.ToLower().EndsWith(ext.ToLower());
         }

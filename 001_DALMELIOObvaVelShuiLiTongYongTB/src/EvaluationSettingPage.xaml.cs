@@ -3,7 +3,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using DALMELIO.ObvaVel.ShuiLi.TongYong.TB.Logic;
 using System.Windows.Input;
 
 namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
