@@ -1,6 +1,8 @@
-// Stand-in for the host framework's text helpers.
+// Stand-in for the host framework's text helpers and template filling.
 using System;
 using System.Globalization;
+using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace DALMELIO.Framework
 {
@@ -30,6 +32,18 @@ namespace DALMELIO.Framework
             double value;
             return double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) ? value : 0;
         }
+    }
 
+    /// <summary>Fills a template: each {{Name}} becomes the value of the data object's public property Name.</summary>
+    public static class TemplateText
+    {
+        public static string Fill(string template, object data, Func<string, string> escape)
+        {
+            return Regex.Replace(template, @"\{\{\s*([^{}\s]+)\s*\}\}", m =>
+            {
+                var property = data?.GetType().GetProperty(m.Groups[1].Value, BindingFlags.Public | BindingFlags.Instance);
+                return property == null ? m.Value : escape(Convert.ToString(property.GetValue(data), CultureInfo.InvariantCulture) ?? "");
+            });
+        }
     }
 }
