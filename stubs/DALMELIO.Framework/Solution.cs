@@ -13,7 +13,8 @@ namespace DALMELIO.Framework
         /// <summary>The module's solution template: Templates\&lt;Template&gt; beside the module's assembly.</summary>
         public static string TemplateDir(GRegionModule module)
         {
-            return Path.Combine(Path.GetDirectoryName(module.GetType().Assembly.Location), "Templates", module.Template);
+            var assembly = new Uri(module.GetType().Assembly.CodeBase).LocalPath;
+            return Path.Combine(Path.GetDirectoryName(assembly), "Templates", module.Template);
         }
 
         /// <summary>Makes a new solution folder from the module's template and opens it.</summary>
