@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 
 namespace DALMELIO.Framework
 {
@@ -20,7 +22,20 @@ namespace DALMELIO.Framework
             }
         }
 
-        public string this[string columnName] => throw new NotImplementedException();
+        /// <summary>The error of ValidateExpr, else that of the property's own validators ([Required] ...).</summary>
+        public string this[string columnName]
+        {
+            get
+            {
+                var error = ValidateExpr(columnName);
+                var property = string.IsNullOrEmpty(error) ? GetType().GetProperty(columnName, BindingFlags.Public | BindingFlags.Instance) : null;
+                if (property != null)
+                {
+                    error = ValidateByValidators(columnName, property.GetCustomAttributes<ValidatorAttribute>(true).ToList());
+                }
+                return error ?? string.Empty;
+            }
+        }
 
         public string Error => string.Empty;
 
@@ -29,20 +44,39 @@ namespace DALMELIO.Framework
             return string.Empty;
         }
 
+        /// <summary>The first message of the validators on the property's current value; empty when all pass.</summary>
         public string ValidateByValidators(string propertyName, List<ValidatorAttribute> validators)
         {
-            throw new NotImplementedException();
+            var value = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance)?.GetValue(this);
+            foreach (var validator in validators)
+            {
+                var error = validator.Validate(value, propertyName);
+                if (!string.IsNullOrEmpty(error)) return error;
+            }
+            return string.Empty;
         }
 
+        /// <summary>How many of the properties have an error.</summary>
         public int SumValidateErrors(List<string> propertyNames)
         {
-            throw new NotImplementedException();
+            return propertyNames.Count(name => !string.IsNullOrEmpty(this[name]));
         }
     }
 
     public abstract class PageModelBase : NotifyModel
     {
-        public int ErrorCount { get; set; }
+        private int _errorCount;
+
+        public int ErrorCount
+        {
+            get { return _errorCount; }
+            set
+            {
+                if (_errorCount == value) return;
+                _errorCount = value;
+                RaisePropertyChanged("ErrorCount");
+            }
+        }
 
         public abstract int SumErrorCount();
     }
