@@ -1,8 +1,15 @@
 // Stand-in for the host framework's WPF controls: the page base class, the data grid, the radio
 // group and the document viewers (a renderer is not rebuilt).
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
 using System.Windows;
 using System.Windows.Controls;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 
 namespace DALMELIO.Framework
 {
@@ -25,27 +32,129 @@ namespace DALMELIO.Framework
             get { return (string)GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
         }
+
+        /// <summary>Each item shows as a radio button; checking one makes its text the Value.</summary>
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new RadioButton { Margin = new Thickness(4) };
+        }
+
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            var button = (RadioButton)element;
+            var text = Convert.ToString(item);
+            button.IsChecked = text == Value;
+            button.Checked += (s, e) => Value = text;
+        }
     }
 
+    /// <summary>Shows an HTML template filled with its page model's properties.</summary>
     public class HtmlBrowser : UserControl
     {
-        public void LoadFile(string file, HtmlPageModel model, string bookmark) { throw new NotImplementedException(); }
-        public void GoTo(string bookmark) { throw new NotImplementedException(); }
+        private readonly WebBrowser _browser = new WebBrowser();
+        private string _bookmark;
+
+        public HtmlBrowser()
+        {
+            Content = _browser;
+            _browser.LoadCompleted += (s, e) => Scroll();
+        }
+
+        public void LoadFile(string file, HtmlPageModel model, string bookmark)
+        {
+            _bookmark = bookmark;
+            _browser.NavigateToString(TemplateText.Fill(File.ReadAllText(file), model, WebUtility.HtmlEncode));
+        }
+
+        public void GoTo(string bookmark)
+        {
+            _bookmark = bookmark;
+            Scroll();
+        }
+
+        /// <summary>Scrolls to the element whose id or name is the bookmark.</summary>
+        private void Scroll()
+        {
+            if (string.IsNullOrEmpty(_bookmark) || _browser.Document == null) return;
+            var mark = _bookmark.Replace("\\", "\\\\").Replace("'", "\\'");
+            try
+            {
+                _browser.InvokeScript("eval", $"var e=document.getElementById('{mark}')||document.getElementsByName('{mark}')[0];if(e)e.scrollIntoView();");
+            }
+            catch (Exception ex)
+            {
+                ServiceManager.LoggerFacade.Error(ex);
+            }
+        }
     }
 
+    /// <summary>Shows a PDF's name, page count and bookmarks; prints through the shell.</summary>
     public class PdfBrowser : UserControl
     {
-        public void LoadFile(string file, bool isReadOnly = true, bool showBookmark = false) { throw new NotImplementedException(); }
-        public void GoTo(string bookmark) { throw new NotImplementedException(); }
-        public void Close() { throw new NotImplementedException(); }
-        public void PrintFile(string fullPath) { throw new NotImplementedException(); }
+        private readonly TextBlock _info = new TextBlock { Margin = new Thickness(4) };
+        private readonly Button _print = new Button { Content = "打印", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left };
+        private readonly ListBox _bookmarks = new ListBox();
+        private string _file;
+
+        public PdfBrowser()
+        {
+            var panel = new DockPanel();
+            DockPanel.SetDock(_info, Dock.Top);
+            DockPanel.SetDock(_print, Dock.Top);
+            panel.Children.Add(_info);
+            panel.Children.Add(_print);
+            panel.Children.Add(_bookmarks);
+            Content = panel;
+            _print.Click += (s, e) => PrintFile(_file);
+        }
+
+        public void LoadFile(string file, bool isReadOnly = true, bool showBookmark = false)
+        {
+            _file = Path.GetFullPath(file);
+            using (var document = PdfReader.Open(_file, PdfDocumentOpenMode.Import))
+            {
+                _info.Text = $"{Path.GetFileName(_file)}（共{document.PageCount}页）";
+                _bookmarks.ItemsSource = Titles(document.Outlines).ToList();
+            }
+            _print.Visibility = isReadOnly ? Visibility.Collapsed : Visibility.Visible;
+            _bookmarks.Visibility = showBookmark ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private static IEnumerable<string> Titles(PdfOutlineCollection outlines)
+        {
+            return outlines.SelectMany(o => new[] { o.Title }.Concat(Titles(o.Outlines)));
+        }
+
+        public void GoTo(string bookmark)
+        {
+            _bookmarks.SelectedItem = bookmark;
+            _bookmarks.ScrollIntoView(bookmark);
+        }
+
+        public void Close()
+        {
+            _file = null;
+            _info.Text = "";
+            _bookmarks.ItemsSource = null;
+        }
+
+        public void PrintFile(string fullPath)
+        {
+            if (string.IsNullOrEmpty(fullPath)) return;
+            Process.Start(new ProcessStartInfo(fullPath) { Verb = "print", UseShellExecute = true });
+        }
     }
 
     public static class DocumentExtensions
     {
+        /// <summary>A PDF viewer for the file, with its print button and bookmark list when asked, at the bookmark.</summary>
         public static UserControl OpenPDF(this string file, bool buttonVisibility = false, bool bookMarkVisibility = false, string bookMarkName = null)
         {
-            throw new NotImplementedException();
+            var browser = new PdfBrowser();
+            browser.LoadFile(file, !buttonVisibility, bookMarkVisibility);
+            if (!string.IsNullOrEmpty(bookMarkName)) browser.GoTo(bookMarkName);
+            return browser;
         }
     }
 }

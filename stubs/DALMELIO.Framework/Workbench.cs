@@ -4,6 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
@@ -29,11 +32,13 @@ namespace DALMELIO.Framework
             }
         }
 
-        public static int ErrorCount => throw new NotImplementedException();
+        /// <summary>The errors of the page models of all menus of the workbench.</summary>
+        public static int ErrorCount => WorkBenchService.NavPads.Sum(menu => menu.SumErrorCount());
 
         public static void LogAndShow(this Exception ex, string message = "")
         {
-            throw new NotImplementedException();
+            LoggerFacade.Error(message, ex);
+            GMessageHelper.Show(message + ex.Message, 2, false);
         }
     }
 
@@ -52,10 +57,20 @@ namespace DALMELIO.Framework
 
         public void Error(object message, Exception exception)
         {
+            Write("ERROR", message, exception);
+        }
+
+        public void Info(object message)
+        {
+            Write("INFO", message, null);
+        }
+
+        private void Write(string level, object message, Exception exception)
+        {
             lock (Sync)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
-                File.AppendAllText(LogFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} ERROR {message}{(exception == null ? "" : " " + exception)}{Environment.NewLine}");
+                File.AppendAllText(LogFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {level} {message}{(exception == null ? "" : " " + exception)}{Environment.NewLine}");
             }
         }
     }
@@ -82,9 +97,20 @@ namespace DALMELIO.Framework
             set { _poppedUpPad = value; }
         }
 
+        /// <summary>Shows the menu's page model in its view (XxxPageModel: XxxPage) as the work pad.</summary>
         public void OpenPage(NavMenu menu)
         {
-            throw new NotImplementedException();
+            if (menu?.PageModel == null) return;
+            WorkPad = CreateView(menu.PageModel);
+        }
+
+        private static UserControl CreateView(object pageModel)
+        {
+            var type = pageModel.GetType();
+            var name = type.FullName.Substring(0, type.FullName.Length - "Model".Length);
+            var view = (UserControl)Activator.CreateInstance(type.Assembly.GetType(name, true));
+            view.DataContext = pageModel;
+            return view;
         }
     }
 
@@ -103,6 +129,11 @@ namespace DALMELIO.Framework
         public List<NavMenu> Items { get; } = new List<NavMenu>();
 
         public Func<bool> VisibleExpr { get; set; }
+
+        internal int SumErrorCount()
+        {
+            return (PageModel?.SumErrorCount() ?? 0) + Items.Sum(item => item.SumErrorCount());
+        }
     }
 
     public class NavTool
@@ -183,13 +214,47 @@ namespace DALMELIO.Framework
         public abstract WpfPageModel AcceptAndOpen(string filepath);
     }
 
+    /// <summary>A message box while a WPF application runs, else the log (a question is then not confirmed).</summary>
     public static class GMessageHelper
     {
-        public static void ShowSuccessInfo(string message) { throw new NotImplementedException(); }
-        public static void ShowWarningInfo(string message) { throw new NotImplementedException(); }
-        public static void ShowFailInfo(string message) { throw new NotImplementedException(); }
-        public static void Success(string message) { throw new NotImplementedException(); }
-        public static void Question(string message, Action onConfirm) { throw new NotImplementedException(); }
+        private static readonly string[] Captions = { "成功", "警告", "失败", "询问" };
+
+        public static void ShowSuccessInfo(string message) { Show(message, 0); }
+        public static void ShowWarningInfo(string message) { Show(message, 1); }
+        public static void ShowFailInfo(string message) { Show(message, 2); }
+        public static void Success(string message) { Show(message, 0); }
+
+        public static void Question(string message, Action onConfirm)
+        {
+            if (Show(message, 3)) onConfirm();
+        }
+
+        /// <summary>Shows the message; true when it is confirmed.</summary>
+        internal static bool Show(string message, int kind, bool log = true)
+        {
+            try
+            {
+                if (HasApplication()) return ShowBox(message, kind);
+            }
+            catch (Exception)
+            {
+                // No WPF here (it fails to load): the log takes the message.
+            }
+            if (log) ServiceManager.LoggerFacade.Info(Captions[kind] + ": " + message);
+            return false;
+        }
+
+        private static bool HasApplication()
+        {
+            return Application.Current != null;
+        }
+
+        private static bool ShowBox(string message, int kind)
+        {
+            var images = new[] { MessageBoxImage.Information, MessageBoxImage.Warning, MessageBoxImage.Error, MessageBoxImage.Question };
+            return Application.Current.Dispatcher.Invoke(() => MessageBox.Show(message, Captions[kind],
+                kind == 3 ? MessageBoxButton.OKCancel : MessageBoxButton.OK, images[kind]) == MessageBoxResult.OK);
+        }
     }
 
     public class ProgressBarTasker
@@ -205,9 +270,20 @@ namespace DALMELIO.Framework
 
         public int Percent { get; set; }
 
-        public void StartAsync(Action work, bool showProgress = true)
+        /// <summary>Runs the work off the caller's thread; a failure it lets through is logged.</summary>
+        public Task StartAsync(Action work, bool showProgress = true)
         {
-            throw new NotImplementedException();
+            return Task.Run(() =>
+            {
+                try
+                {
+                    work();
+                }
+                catch (Exception ex)
+                {
+                    ServiceManager.LoggerFacade.Error(Title, ex);
+                }
+            });
         }
     }
 }
