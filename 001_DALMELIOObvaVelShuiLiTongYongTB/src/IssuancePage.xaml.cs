@@ -10,11 +10,12 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     public partial class IssuancePage : DALMELIO.Framework.Page
     {
         /// <summary>
-        /// Code-behind for the generation dialog; it only loads the XAML.
+        /// Code-behind for the generation dialog; it loads the XAML and its model.
         /// </summary>
         public IssuancePage()
         {
             InitializeComponent();
+            DataContext = new IssuancePageModel();
         }
 
     }

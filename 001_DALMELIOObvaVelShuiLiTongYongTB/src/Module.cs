@@ -127,6 +127,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 return DataModel<Model>.Current.项目信息?.项目类型 == "施工";
             };
+            navmenu.Items.Add(new NavMenu("评标办法", new EvaluationSettingPageModel()));
+            navmenu.Items.Add(new NavMenu("评审项", new EvaluationReviewLinkPageModel()));
+            navmenu.Items.Add(new NavMenu("无效标条款", new EvaluationAbolishPageModel()));
             ServiceManager.WorkBenchService.NavPads.Add(navmenu);
             navmenu = new NavMenu("编制投标书", null);
             // Each page receives the collection held by the current model at this moment. If 商务标

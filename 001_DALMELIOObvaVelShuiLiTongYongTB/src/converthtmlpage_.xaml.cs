@@ -21,6 +21,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
     public partial class ConvertFilesPage : DALMELIO.Framework.Page {
         public ConvertFilesPage() {
             InitializeComponent();
+            DataContext = new ConvertFilesPageModel();
         }
     }
 
