@@ -39,7 +39,12 @@ namespace DALMELIO.Framework
             }
         }
 
-        public static iText.Kernel.Font.PdfFont GetChnFontForItext7() { throw new NotImplementedException(); }
+        /// <summary>The font of <see cref="FontFile"/> for the iText replacement, served through <see cref="Register"/>.</summary>
+        public static iText.Kernel.Font.PdfFont GetChnFontForItext7()
+        {
+            Register();
+            return new iText.Kernel.Font.PdfFont(FamilyName);
+        }
 
         private sealed class ChnFontResolver : IFontResolver
         {

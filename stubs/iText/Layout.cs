@@ -7,11 +7,13 @@ namespace iText.IO.Image
 {
     public class ImageData
     {
+        internal readonly string File;
+        internal ImageData(string file) { File = file; }
     }
 
     public static class ImageDataFactory
     {
-        public static ImageData Create(string filename) { throw new NotImplementedException(); }
+        public static ImageData Create(string filename) => new ImageData(filename);
     }
 }
 
@@ -43,8 +45,10 @@ namespace iText.Layout.Element
 
     public class Text : ILeafElement
     {
-        public Text(string text) { throw new NotImplementedException(); }
-        public Text SetFont(PdfFont font) { throw new NotImplementedException(); }
+        internal readonly string Value;
+        internal PdfFont Font;
+        public Text(string text) { Value = text; }
+        public Text SetFont(PdfFont font) { Font = font; return this; }
     }
 
     public class Tab : ILeafElement
@@ -53,38 +57,147 @@ namespace iText.Layout.Element
 
     public class TabStop
     {
-        public TabStop(float tabPosition, TabAlignment tabAlignment, ILineDrawer tabLeader) { throw new NotImplementedException(); }
+        internal readonly float Position;
+        internal readonly TabAlignment Alignment;
+        internal readonly ILineDrawer Leader;
+
+        public TabStop(float tabPosition, TabAlignment tabAlignment, ILineDrawer tabLeader)
+        {
+            Position = tabPosition;
+            Alignment = tabAlignment;
+            Leader = tabLeader;
+        }
     }
 
     public class Paragraph : IBlockElement
     {
-        public Paragraph() { throw new NotImplementedException(); }
-        public Paragraph(Text text) { throw new NotImplementedException(); }
-        public Paragraph SetTextAlignment(TextAlignment? alignment) { throw new NotImplementedException(); }
-        public Paragraph SetFont(PdfFont font) { throw new NotImplementedException(); }
-        public Paragraph AddTabStops(IList<TabStop> tabStops) { throw new NotImplementedException(); }
-        public Paragraph Add(string text) { throw new NotImplementedException(); }
-        public Paragraph Add(ILeafElement element) { throw new NotImplementedException(); }
+        internal readonly List<ILeafElement> Parts = new List<ILeafElement>();
+        internal readonly List<TabStop> TabStops = new List<TabStop>();
+        internal TextAlignment Alignment = TextAlignment.LEFT;
+        internal PdfFont Font;
+
+        public Paragraph() { }
+        public Paragraph(Text text) { Parts.Add(text); }
+        public Paragraph SetTextAlignment(TextAlignment? alignment) { Alignment = alignment ?? TextAlignment.LEFT; return this; }
+        public Paragraph SetFont(PdfFont font) { Font = font; return this; }
+        public Paragraph AddTabStops(IList<TabStop> tabStops) { TabStops.AddRange(tabStops); return this; }
+        public Paragraph Add(string text) => Add(new Text(text));
+        public Paragraph Add(ILeafElement element) { Parts.Add(element); return this; }
     }
 
     public class Image : IElement
     {
-        public Image(ImageData data) { throw new NotImplementedException(); }
+        internal readonly ImageData Data;
+        public Image(ImageData data) { Data = data; }
     }
 }
 
 namespace iText.Layout
 {
+    using iText.Kernel.Font;
     using iText.Kernel.Geom;
     using iText.Kernel.Pdf;
     using iText.Layout.Element;
+    using iText.Layout.Properties;
+    using PdfSharp.Drawing;
 
+    /// <summary>Lays elements out top down on pages of the given size, inside 36pt margins, adding pages as they fill.</summary>
     public class Document
     {
-        public Document(PdfDocument pdf) { throw new NotImplementedException(); }
-        public Document(PdfDocument pdf, PageSize pageSize) { throw new NotImplementedException(); }
-        public Document Add(IBlockElement element) { throw new NotImplementedException(); }
-        public Document Add(Image image) { throw new NotImplementedException(); }
-        public void Close() { throw new NotImplementedException(); }
+        private const double Margin = 36, FontSize = 12, Leading = FontSize * 1.5;
+        private readonly PdfDocument _pdf;
+        private readonly PageSize _size;
+        private XGraphics _gfx;
+        private double _y;
+
+        public Document(PdfDocument pdf) : this(pdf, PageSize.A4) { }
+        public Document(PdfDocument pdf, PageSize pageSize) { _pdf = pdf; _size = pageSize; }
+
+        private double Width => _size.GetWidth() - 2 * Margin;
+
+        private XGraphics Space(double height)
+        {
+            if (_gfx == null || _y + height > _size.GetHeight() - Margin)
+            {
+                _gfx?.Dispose();
+                var page = new PdfSharp.Pdf.PdfPage { Width = XUnit.FromPoint(_size.GetWidth()), Height = XUnit.FromPoint(_size.GetHeight()) };
+                _gfx = XGraphics.FromPdfPage((PdfSharp.Pdf.PdfPage)_pdf.AddPage(page).Page);
+                _y = Margin;
+            }
+            return _gfx;
+        }
+
+        public Document Add(IBlockElement element)
+        {
+            var p = (Paragraph)element;
+            var gfx = Space(Leading);
+            double baseline = _y + FontSize;
+            var runs = new List<List<Text>> { new List<Text>() };
+            foreach (var part in p.Parts)
+            {
+                if (part is Tab) runs.Add(new List<Text>());
+                else runs[runs.Count - 1].Add((Text)part);
+            }
+            double x = Margin + Offset(gfx, p, runs[0], p.Alignment == TextAlignment.CENTER ? 0.5 : p.Alignment == TextAlignment.RIGHT ? 1 : 0, Width);
+            x = Draw(gfx, p, runs[0], x, baseline);
+            for (int i = 1; i < runs.Count; i++)
+            {
+                var stop = i - 1 < p.TabStops.Count ? p.TabStops[i - 1] : null;
+                double at = Margin + Math.Min(stop?.Position ?? x - Margin, Width);
+                double start = stop?.Alignment == TabAlignment.RIGHT ? at - Measure(gfx, p, runs[i])
+                    : stop?.Alignment == TabAlignment.CENTER ? at - Measure(gfx, p, runs[i]) / 2 : at;
+                if (stop?.Leader != null && start > x + 4)
+                {
+                    var pen = new XPen(XColors.Black, 1) { DashStyle = XDashStyle.Dot };
+                    gfx.DrawLine(pen, x + 2, baseline, start - 2, baseline);
+                }
+                x = Draw(gfx, p, runs[i], Math.Max(start, x), baseline);
+            }
+            _y += Leading;
+            return this;
+        }
+
+        private static XFont FontOf(Paragraph p, Text t) => (t.Font ?? p.Font ?? new PdfFont("Arial")).ToXFont(FontSize);
+
+        private static double Measure(XGraphics gfx, Paragraph p, List<Text> run)
+        {
+            double w = 0;
+            foreach (var t in run) w += gfx.MeasureString(t.Value, FontOf(p, t)).Width;
+            return w;
+        }
+
+        private static double Offset(XGraphics gfx, Paragraph p, List<Text> run, double share, double width)
+            => share == 0 ? 0 : Math.Max(0, (width - Measure(gfx, p, run)) * share);
+
+        private static double Draw(XGraphics gfx, Paragraph p, List<Text> run, double x, double baseline)
+        {
+            foreach (var t in run)
+            {
+                var font = FontOf(p, t);
+                gfx.DrawString(t.Value, font, XBrushes.Black, x, baseline, XStringFormats.BaseLineLeft);
+                x += gfx.MeasureString(t.Value, font).Width;
+            }
+            return x;
+        }
+
+        /// <summary>Places the image at its size (scaled down to fit the free space), below what is already there.</summary>
+        public Document Add(Image image)
+        {
+            using (var img = XImage.FromFile(image.Data.File))
+            {
+                double scale = Math.Min(1, Math.Min(Width / img.PointWidth, (_size.GetHeight() - 2 * Margin) / img.PointHeight));
+                double w = img.PointWidth * scale, h = img.PointHeight * scale;
+                Space(h).DrawImage(img, Margin, _y, w, h);
+                _y += h;
+            }
+            return this;
+        }
+
+        public void Close()
+        {
+            _gfx?.Dispose();
+            _gfx = null;
+            _pdf.Close();
+        }
     }
 }
