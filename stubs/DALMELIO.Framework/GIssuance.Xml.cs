@@ -1,6 +1,15 @@
-// Stand-in for the host framework's issuance tools: machine information, XML templates and schemas.
+// Stand-in for the host framework's issuance tools: machine information (from .NET, "" where it offers
+// none), XML templates filled from a data object, and XSD validation (XmlSchemaSet).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Security;
+using System.Text;
+using System.Xml;
+using System.Xml.Schema;
 
 namespace DALMELIO.Framework
 {
@@ -8,22 +17,63 @@ namespace DALMELIO.Framework
     {
         public static class Hardware
         {
-            public static string CPUSerial() { throw new NotImplementedException(); }
-            public static string BoardID() { throw new NotImplementedException(); }
-            public static string BIOS() { throw new NotImplementedException(); }
-            public static string DiskName() { throw new NotImplementedException(); }
-            public static IEnumerable<string> Mac(bool physicalOnly) { throw new NotImplementedException(); }
-            public static IEnumerable<string> IP() { throw new NotImplementedException(); }
+            public static string CPUSerial() { return Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? ""; }
+            public static string BoardID() { return ""; }
+            public static string BIOS() { return ""; }
+
+            public static string DiskName()
+            {
+                return DriveInfo.GetDrives().FirstOrDefault(d => d.DriveType == DriveType.Fixed)?.Name ?? "";
+            }
+
+            public static IEnumerable<string> Mac(bool physicalOnly)
+            {
+                return Interfaces(physicalOnly).Select(n => string.Join("-", n.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))))
+                    .Where(m => m.Length > 0).Distinct().ToList();
+            }
+
+            public static IEnumerable<string> IP()
+            {
+                return Interfaces(true).SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                    .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Select(a => a.Address.ToString()).ToList();
+            }
+
+            private static IEnumerable<NetworkInterface> Interfaces(bool physicalOnly)
+            {
+                return NetworkInterface.GetAllNetworkInterfaces().Where(n => !physicalOnly ||
+                    (n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.NetworkInterfaceType != NetworkInterfaceType.Tunnel));
+            }
         }
 
         public static class Xml
         {
-            public static void RunCompile(string templateFile, string outputFile, object data) { throw new NotImplementedException(); }
+            /// <summary>Writes the template with each {{Name}} replaced by the XML-escaped value of data's property Name.</summary>
+            public static void RunCompile(string templateFile, string outputFile, object data)
+            {
+                var text = TemplateText.Fill(System.IO.File.ReadAllText(templateFile), data, SecurityElement.Escape);
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outputFile)));
+                System.IO.File.WriteAllText(outputFile, text, new UTF8Encoding(false));
+            }
         }
 
         public static class Xsd
         {
-            public static void Validate(string xmlFile, string xsdFile) { throw new NotImplementedException(); }
+            /// <summary>Throws when the XML file does not satisfy the schema (undeclared elements included).</summary>
+            public static void Validate(string xmlFile, string xsdFile)
+            {
+                var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+                settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
+                using (var xsd = System.IO.File.OpenRead(xsdFile))
+                {
+                    settings.Schemas.Add(null, XmlReader.Create(xsd));
+                }
+                settings.ValidationEventHandler += (s, e) => throw new XmlSchemaValidationException($"{Path.GetFileName(xmlFile)} 不符合 {Path.GetFileName(xsdFile)}：{e.Message}", e.Exception);
+                using (var xml = System.IO.File.OpenRead(xmlFile))
+                using (var reader = XmlReader.Create(xml, settings))
+                {
+                    while (reader.Read()) { }
+                }
+            }
         }
     }
 }
