@@ -114,7 +114,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 if (item == null || string.IsNullOrEmpty(item.FilePath) || !File.Exists(item.FilePath))
                     throw new Exception("文件不存在");
 
-                DocumentHelper.PrintFile(item.FilePath);
+                // The tabs' viewers are not in DocumentHelper's cache, so the print goes to the tab's own viewer.
+                (item.Viewer as PdfBrowser ?? new PdfBrowser()).PrintFile(Path.GetFullPath(item.FilePath!));
             }
             catch (Exception ex)
             {
