@@ -369,10 +369,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                                 throw new Exception("文件被其他软件占用或者不是有效的doc、docx格式！");
                             }
                             var wordHelper = new DALMELIO.Framework.WordHelper();
-                            // Word conversion writes to the entity's relative path, while the copy
-                            // below uses the full path; both name the same file only when the work
-                            // directory resolves relative paths that way.
-                            wordHelper.WordToPdf(wordFileName, 清单NavBar.BQItemEntity.FilePath);
+                            // Word conversion writes to the full path under the work directory, as
+                            // the copy below does.
+                            wordHelper.WordToPdf(wordFileName, 清单NavBar.FilePath);
                             // Keeps the original Word file next to the PDF, with the .pdf ending
                             // swapped for .docx.
                             DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX);

@@ -32,7 +32,7 @@ namespace DALMELIO.Framework
             }
         }
 
-        /// <summary>The errors of the page models of all menus of the workbench.</summary>
+        /// <summary>The errors of the page models of the workbench's menus; a hidden menu counts none.</summary>
         public static int ErrorCount => WorkBenchService.NavPads.Sum(menu => menu.SumErrorCount());
 
         public static void LogAndShow(this Exception ex, string message = "")
@@ -132,6 +132,7 @@ namespace DALMELIO.Framework
 
         internal int SumErrorCount()
         {
+            if (VisibleExpr != null && !VisibleExpr()) return 0;
             return (PageModel?.SumErrorCount() ?? 0) + Items.Sum(item => item.SumErrorCount());
         }
     }
