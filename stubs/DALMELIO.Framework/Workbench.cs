@@ -104,7 +104,8 @@ namespace DALMELIO.Framework
             WorkPad = CreateView(menu.PageModel);
         }
 
-        private static UserControl CreateView(object pageModel)
+        /// <summary>The view of a page model: XxxPageModel's view is XxxPage, its DataContext the model.</summary>
+        public static UserControl CreateView(object pageModel)
         {
             var type = pageModel.GetType();
             var name = type.FullName.Substring(0, type.FullName.Length - "Model".Length);
