@@ -50,6 +50,7 @@ namespace Tests
             Assert.Equal(new[] { "封面.html", "投标函.pdf" }, new[] { saved.商务标[0].File, saved.商务标[1].File });
             Assert.True(File.Exists(saved.商务标[0].FilePath()));
             Assert.True(File.Exists(Path.Combine(sln.WorkDir, "招标书", "GEFile", "招标文件.pdf")));
+            Assert.True(Directory.Exists(Path.Combine(sln.WorkDir, "投标清单")));
         }
 
         [Fact]

@@ -138,7 +138,19 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         private void buttonOpen_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
+                var item = CurrentNav();
+                if (item == null || string.IsNullOrEmpty(item.FilePath) || !File.Exists(item.FilePath))
+                    throw new Exception("文件不存在");
 
+                System.Diagnostics.Process.Start(Path.GetFullPath(item.FilePath!));
+            }
+            catch (Exception ex)
+            {
+                ServiceManager.LoggerFacade.Error("查看标书-打开", ex);
+                MessageBox.Show($"打开失败：{ex.Message}");
+            }
         }
     }
 }

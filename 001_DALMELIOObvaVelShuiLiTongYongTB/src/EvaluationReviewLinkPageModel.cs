@@ -46,20 +46,22 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             Items = new ObservableCollection<EvaluationReviewLinkTabItemModel>();
             var lists = DataModel<Model>.Current.项目信息.评标办法 == "综合评估法" ?
                 DataModel<Model>.Current.评标办法.综合评估法评审步骤 : DataModel<Model>.Current.评标办法.经评审的最低投标价法评审步骤;
-            foreach (var item in lists)
+            if (lists != null)
             {
-                // Bid price steps get no review tab.
-                if (!item.是否投标报价)
+                foreach (var item in lists)
                 {
-                    var table = new EvaluationReviewLinkTableControl();
-                    table.DataContext = new EvaluationReviewLinkTablePageModel(item);
-                    Items.Add(new EvaluationReviewLinkTabItemModel()
+                    // Bid price steps get no review tab.
+                    if (!item.是否投标报价)
                     {
-                        Header = item.评审步骤名称,
-                        Content = table
-                    });
+                        var table = new EvaluationReviewLinkTableControl();
+                        table.DataContext = new EvaluationReviewLinkTablePageModel(item);
+                        Items.Add(new EvaluationReviewLinkTabItemModel()
+                        {
+                            Header = item.评审步骤名称,
+                            Content = table
+                        });
+                    }
                 }
-                    
             }
             // The check is on the source steps, not the tabs made, so with only bid price steps
             // Items is empty while SelectedIndex is 0.

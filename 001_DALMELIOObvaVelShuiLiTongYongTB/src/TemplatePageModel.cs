@@ -508,6 +508,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     throw new Exception("此节点不可删除");
                 }
+
+                Siblings(DocTree, SelectedNode).Remove(SelectedNode);
+                DataModel<Model>.Current.RaiseFileChanged();
             }
             catch (Exception ex)
             {
@@ -540,6 +543,14 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     throw new Exception("未选中任何节点！");
                 }
+
+                var siblings = Siblings(DocTree, SelectedNode);
+                int index = siblings.IndexOf(SelectedNode);
+                if (index > 0)
+                {
+                    siblings.Move(index, index - 1);
+                    DataModel<Model>.Current.RaiseFileChanged();
+                }
             }
             catch (Exception ex)
             {
@@ -556,12 +567,40 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     throw new Exception("未选中任何节点！");
                 }
+
+                var siblings = Siblings(DocTree, SelectedNode);
+                int index = siblings.IndexOf(SelectedNode);
+                if (index < siblings.Count - 1)
+                {
+                    siblings.Move(index, index + 1);
+                    DataModel<Model>.Current.RaiseFileChanged();
+                }
             }
             catch (Exception ex)
             {
                 ServiceManager.LoggerFacade.Error(ex);
                 GMessageHelper.ShowWarningInfo("移动失败，原因：" + ex.Message);
             }
+        }
+
+        /// <summary>The collection that holds the node: the tree's root collection or its parent node's ChildNodes.</summary>
+        private static ObservableCollection<TemplateNode> Siblings(ObservableCollection<TemplateNode> nodes, TemplateNode node)
+        {
+            if (nodes.Contains(node))
+            {
+                return nodes;
+            }
+
+            foreach (var child in nodes)
+            {
+                var found = Siblings(child.ChildNodes, node);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
         }
 
         /// <summary>

@@ -137,6 +137,12 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                 IcoImage = "导出",
                 Command = pageMode.ExportCommand
             });
+            //添加打印按钮
+            ServiceManager.ViewerWorkBenchService.ToolPads.Add(new NavTool("打印")
+            {
+                IcoImage = "打印",
+                Command = pageMode.PrintCommand
+            });
 
             if (ServiceManager.IsDebug)
             {
