@@ -1,7 +1,9 @@
+using System;
 using iText.Kernel.Events;
 using iText.Kernel.Font;
 using iText.Kernel.Pdf;
 using iText.Kernel.Pdf.Canvas;
+using iText.Layout;
 using iText.Layout.Properties;
 
 namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
@@ -25,17 +27,20 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             var docEvent = (PdfDocumentEvent)currentEvent;
             var page = docEvent.GetPage();
             var size = page.GetPageSize();
-            var canvas = new PdfCanvas(page);
+            var pdfCanvas = new PdfCanvas(page);
+            var canvas = new Canvas(pdfCanvas, size).SetFont(PdfFont);
             if (是否添加水印)
             {
-                canvas.SetFillColorGray(0.75f).ShowTextAligned(水印字符串, size.GetWidth() / 2, size.GetHeight() / 2, TextAlignment.CENTER, 45, PdfFont, 48);
+                pdfCanvas.SetFillColorGray(0.75f);
+                canvas.SetFontSize(48).ShowTextAligned(水印字符串, size.GetWidth() / 2, size.GetHeight() / 2, TextAlignment.CENTER, VerticalAlignment.BOTTOM, (float)Math.PI / 4);
             }
             if (是否添加页码)
             {
                 var pageNumber = docEvent.GetDocument().GetPageNumber(page).ToString();
-                canvas.SetFillColorGray(0).ShowTextAligned(pageNumber, size.GetWidth() / 2, 20, TextAlignment.CENTER, 0, PdfFont, 10);
+                pdfCanvas.SetFillColorGray(0);
+                canvas.SetFontSize(10).ShowTextAligned(pageNumber, size.GetWidth() / 2, 20, TextAlignment.CENTER, VerticalAlignment.BOTTOM, 0);
             }
-            canvas.Release();
+            canvas.Close();
         }
     }
 }

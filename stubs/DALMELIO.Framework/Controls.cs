@@ -32,21 +32,6 @@ namespace DALMELIO.Framework
             get { return (string)GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
         }
-
-        /// <summary>Each item shows as a radio button; checking one makes its text the Value.</summary>
-        protected override DependencyObject GetContainerForItemOverride()
-        {
-            return new RadioButton { Margin = new Thickness(4) };
-        }
-
-        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
-        {
-            base.PrepareContainerForItemOverride(element, item);
-            var button = (RadioButton)element;
-            var text = Convert.ToString(item);
-            button.IsChecked = text == Value;
-            button.Checked += (s, e) => Value = text;
-        }
     }
 
     /// <summary>Shows an HTML template filled with its page model's properties.</summary>
@@ -93,31 +78,24 @@ namespace DALMELIO.Framework
     public class PdfBrowser : UserControl
     {
         private readonly TextBlock _info = new TextBlock { Margin = new Thickness(4) };
-        private readonly Button _print = new Button { Content = "打印", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left };
         private readonly ListBox _bookmarks = new ListBox();
-        private string _file;
 
         public PdfBrowser()
         {
             var panel = new DockPanel();
             DockPanel.SetDock(_info, Dock.Top);
-            DockPanel.SetDock(_print, Dock.Top);
             panel.Children.Add(_info);
-            panel.Children.Add(_print);
             panel.Children.Add(_bookmarks);
             Content = panel;
-            _print.Click += (s, e) => PrintFile(_file);
         }
 
         public void LoadFile(string file, bool isReadOnly = true, bool showBookmark = false)
         {
-            _file = Path.GetFullPath(file);
-            using (var document = PdfReader.Open(_file, PdfDocumentOpenMode.Import))
+            using (var document = PdfReader.Open(file, PdfDocumentOpenMode.Import))
             {
-                _info.Text = $"{Path.GetFileName(_file)}（共{document.PageCount}页）";
+                _info.Text = $"{Path.GetFileName(file)}（共{document.PageCount}页）";
                 _bookmarks.ItemsSource = Titles(document.Outlines).ToList();
             }
-            _print.Visibility = isReadOnly ? Visibility.Collapsed : Visibility.Visible;
             _bookmarks.Visibility = showBookmark ? Visibility.Visible : Visibility.Collapsed;
         }
 
@@ -134,7 +112,6 @@ namespace DALMELIO.Framework
 
         public void Close()
         {
-            _file = null;
             _info.Text = "";
             _bookmarks.ItemsSource = null;
         }
@@ -148,7 +125,7 @@ namespace DALMELIO.Framework
 
     public static class DocumentExtensions
     {
-        /// <summary>A PDF viewer for the file, with its print button and bookmark list when asked, at the bookmark.</summary>
+        /// <summary>A PDF viewer for the file, with its bookmark list when asked, at the bookmark.</summary>
         public static UserControl OpenPDF(this string file, bool buttonVisibility = false, bool bookMarkVisibility = false, string bookMarkName = null)
         {
             var browser = new PdfBrowser();

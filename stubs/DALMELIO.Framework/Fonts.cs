@@ -14,8 +14,7 @@ namespace DALMELIO.Framework
         private static readonly string[] Candidates =
         {
             @"C:\Windows\Fonts\simhei.ttf", @"C:\Windows\Fonts\simkai.ttf", @"C:\Windows\Fonts\simfang.ttf",
-            "/usr/share/fonts/truetype/droid/DroidSansFallbackFull.ttf",
-            "/usr/share/fonts/truetype/droid/DroidSansFallback.ttf",
+            "/usr/share/fonts/truetype/arphic-gbsn00lp/gbsn00lp.ttf",
         };
 
         /// <summary>The CJK font file found on this machine (DALMELIO_CHN_FONT names another).</summary>

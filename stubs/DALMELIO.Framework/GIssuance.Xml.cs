@@ -1,9 +1,10 @@
-// Stand-in for the host framework's issuance tools: machine information (from .NET, "" where it offers
-// none), XML templates filled from a data object, and XSD validation (XmlSchemaSet).
+// Stand-in for the host framework's issuance tools: machine information (from WMI and .NET, "" where they
+// offer none), XML templates filled from a data object, and XSD validation (XmlSchemaSet).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Management;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security;
@@ -17,31 +18,43 @@ namespace DALMELIO.Framework
     {
         public static class Hardware
         {
-            public static string CPUSerial() { return Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? ""; }
-            public static string BoardID() { return ""; }
-            public static string BIOS() { return ""; }
+            public static string CPUSerial() { return Wmi("Win32_Processor", "ProcessorId"); }
+            public static string BoardID() { return Wmi("Win32_BaseBoard", "SerialNumber"); }
+            public static string BIOS() { return Wmi("Win32_BIOS", "SerialNumber"); }
+            public static string DiskName() { return Wmi("Win32_DiskDrive", "SerialNumber"); }
 
-            public static string DiskName()
+            /// <summary>The property of the first instance of the WMI class; "" where WMI gives none or is absent (Mono).</summary>
+            private static string Wmi(string className, string property)
             {
-                return DriveInfo.GetDrives().FirstOrDefault(d => d.DriveType == DriveType.Fixed)?.Name ?? "";
+                try
+                {
+                    using (var searcher = new ManagementObjectSearcher($"SELECT {property} FROM {className}"))
+                    {
+                        return searcher.Get().Cast<ManagementBaseObject>().Select(o => o[property]?.ToString()).FirstOrDefault() ?? "";
+                    }
+                }
+                catch (Exception)
+                {
+                    return "";
+                }
             }
 
             public static IEnumerable<string> Mac(bool physicalOnly)
             {
-                return Interfaces(physicalOnly).Select(n => string.Join("-", n.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))))
+                return Interfaces().Select(n => string.Join("-", n.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))))
                     .Where(m => m.Length > 0).Distinct().ToList();
             }
 
             public static IEnumerable<string> IP()
             {
-                return Interfaces(true).SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                return Interfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses)
                     .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Select(a => a.Address.ToString()).ToList();
             }
 
-            private static IEnumerable<NetworkInterface> Interfaces(bool physicalOnly)
+            private static IEnumerable<NetworkInterface> Interfaces()
             {
-                return NetworkInterface.GetAllNetworkInterfaces().Where(n => !physicalOnly ||
-                    (n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.NetworkInterfaceType != NetworkInterfaceType.Tunnel));
+                return NetworkInterface.GetAllNetworkInterfaces().Where(n =>
+                    n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.NetworkInterfaceType != NetworkInterfaceType.Tunnel);
             }
         }
 

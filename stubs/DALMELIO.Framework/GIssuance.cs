@@ -28,7 +28,7 @@ namespace DALMELIO.Framework
             /// <summary>The AES key and IV of the last SignAndEncrypt, wrapped with the lock's public key.</summary>
             public static string 数字信封 { get; private set; }
 
-            public static string KeyFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DALMELIO", "calock.key");
+            private static string KeyFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DALMELIO", "calock.key");
 
             /// <summary>Signs the zip and writes it AES-encrypted to encFile. The lock needs no PIN here.</summary>
             public static void SignAndEncrypt(string zipFile, string encFile, string pin)

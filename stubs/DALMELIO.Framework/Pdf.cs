@@ -22,23 +22,13 @@ namespace DALMELIO.Framework
 
     public static class PDFHelper
     {
-        /// <summary>The bookmarks of the PDF (nested ones too when <paramref name="nested"/>); throws for an unreadable PDF.</summary>
+        /// <summary>The top-level bookmarks of the PDF; throws for an unreadable PDF.</summary>
         public static List<Outline> GetOutlines(string pdfFile, bool nested)
         {
             using (var doc = PdfReader.Open(pdfFile, PdfDocumentOpenMode.Import))
             {
-                return Read(doc.Outlines, null, pdfFile, nested);
+                return doc.Outlines.Select(o => new Outline { title = o.Title, target = pdfFile }).ToList();
             }
-        }
-
-        private static List<Outline> Read(PdfOutlineCollection outlines, Outline parent, string file, bool nested)
-        {
-            return outlines.Select(o =>
-            {
-                var item = new Outline { title = o.Title, target = file, Parent = parent };
-                if (nested && o.HasChildren) item.items = Read(o.Outlines, item, file, true);
-                return item;
-            }).ToList();
         }
 
         /// <summary>Merges the outline targets in tree order (via the scratch file tempPdf); the bools: bookmarks opened, one bookmark per outline, page numbers (a blind bid has neither).</summary>

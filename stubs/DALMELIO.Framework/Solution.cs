@@ -11,7 +11,7 @@ namespace DALMELIO.Framework
         public Solution CurrentSln { get; set; }
 
         /// <summary>The module's solution template: Templates\&lt;Template&gt; beside the module's assembly.</summary>
-        public static string TemplateDir(GRegionModule module)
+        private static string TemplateDir(GRegionModule module)
         {
             var assembly = new Uri(module.GetType().Assembly.CodeBase).LocalPath;
             return Path.Combine(Path.GetDirectoryName(assembly), "Templates", module.Template);

@@ -35,7 +35,7 @@ namespace DALMELIO.Framework
     }
 
     /// <summary>Fills a template: each {{Name}} becomes the value of the data object's public property Name.</summary>
-    public static class TemplateText
+    internal static class TemplateText
     {
         public static string Fill(string template, object data, Func<string, string> escape)
         {

@@ -47,7 +47,7 @@ namespace DALMELIO.Framework
     {
         private static readonly object Sync = new object();
 
-        public string LogFile => Environment.GetEnvironmentVariable("DALMELIO_LOG")
+        private string LogFile => Environment.GetEnvironmentVariable("DALMELIO_LOG")
             ?? Path.Combine(Path.GetTempPath(), "DALMELIO", "framework.log");
 
         public void Error(object message)
@@ -60,7 +60,7 @@ namespace DALMELIO.Framework
             Write("ERROR", message, exception);
         }
 
-        public void Info(object message)
+        internal void Info(object message)
         {
             Write("INFO", message, null);
         }

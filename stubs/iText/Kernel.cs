@@ -223,50 +223,34 @@ namespace iText.Kernel.Geom
     public class PageSize : Rectangle
     {
         public static readonly PageSize A4 = new PageSize(595, 842);
-        public PageSize(float width, float height) : base(width, height) { }
+        private PageSize(float width, float height) : base(width, height) { }
     }
 }
 
 namespace iText.Kernel.Pdf.Canvas
 {
-    using iText.Kernel.Font;
-    using iText.Layout.Properties;
     using PdfSharp.Drawing;
 
     /// <summary>Draws on a page over its content, in PDF coordinates (origin bottom left).</summary>
     public class PdfCanvas
     {
-        private readonly XGraphics _gfx;
-        private readonly double _height;
-        private XBrush _brush = XBrushes.Black;
+        internal readonly XGraphics Gfx;
+        internal readonly double Height;
+        internal XBrush Brush = XBrushes.Black;
 
         public PdfCanvas(PdfPage page)
         {
             var sharpPage = (Sharp.PdfPage)page.Page;
-            _height = sharpPage.Height.Point;
-            _gfx = XGraphics.FromPdfPage(sharpPage, XGraphicsPdfPageOptions.Append);
+            Height = sharpPage.Height.Point;
+            Gfx = XGraphics.FromPdfPage(sharpPage, XGraphicsPdfPageOptions.Append);
         }
 
         public PdfCanvas SetFillColorGray(float gray)
         {
             int v = (int)(gray * 255);
-            _brush = new XSolidBrush(XColor.FromArgb(v, v, v));
+            Brush = new XSolidBrush(XColor.FromArgb(v, v, v));
             return this;
         }
-
-        /// <summary>Writes text with its baseline at (x, y), aligned there as told, turned counterclockwise by angle degrees.</summary>
-        public PdfCanvas ShowTextAligned(string text, float x, float y, TextAlignment alignment, float angle, PdfFont font, float fontSize)
-        {
-            var state = _gfx.Save();
-            _gfx.RotateAtTransform(-angle, new XPoint(x, _height - y));
-            var format = alignment == TextAlignment.CENTER ? XStringFormats.BaseLineCenter
-                : alignment == TextAlignment.RIGHT ? XStringFormats.BaseLineRight : XStringFormats.BaseLineLeft;
-            _gfx.DrawString(text, font.ToXFont(fontSize), _brush, x, _height - y, format);
-            _gfx.Restore(state);
-            return this;
-        }
-
-        public void Release() => _gfx.Dispose();
     }
 
     namespace Draw

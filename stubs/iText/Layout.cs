@@ -1,5 +1,5 @@
-// Stand-in for the iText 7 layout and image types that TB/PDFHelperOfIText7.cs calls, written from
-// those calls; the work is done through PDFsharp 6.2.4.
+// Stand-in for the iText 7 layout and image types that TB/PDFHelperOfIText7.cs and its page event
+// handler call, written from those calls; the work is done through PDFsharp 6.2.4.
 using System;
 using System.Collections.Generic;
 
@@ -19,9 +19,11 @@ namespace iText.IO.Image
 
 namespace iText.Layout.Properties
 {
-    public enum TextAlignment { LEFT, CENTER, RIGHT, JUSTIFIED }
+    public enum TextAlignment { LEFT, CENTER }
 
-    public enum TabAlignment { LEFT, RIGHT, CENTER, ANCHOR }
+    public enum TabAlignment { RIGHT }
+
+    public enum VerticalAlignment { BOTTOM }
 }
 
 namespace iText.Layout.Element
@@ -31,15 +33,11 @@ namespace iText.Layout.Element
     using iText.Kernel.Pdf.Canvas.Draw;
     using iText.Layout.Properties;
 
-    public interface IElement
+    public interface IBlockElement
     {
     }
 
-    public interface IBlockElement : IElement
-    {
-    }
-
-    public interface ILeafElement : IElement
+    public interface ILeafElement
     {
     }
 
@@ -85,7 +83,7 @@ namespace iText.Layout.Element
         public Paragraph Add(ILeafElement element) { Parts.Add(element); return this; }
     }
 
-    public class Image : IElement
+    public class Image
     {
         internal readonly ImageData Data;
         public Image(ImageData data) { Data = data; }
@@ -97,9 +95,35 @@ namespace iText.Layout
     using iText.Kernel.Font;
     using iText.Kernel.Geom;
     using iText.Kernel.Pdf;
+    using iText.Kernel.Pdf.Canvas;
     using iText.Layout.Element;
     using iText.Layout.Properties;
     using PdfSharp.Drawing;
+
+    /// <summary>Writes text over a page through its <see cref="PdfCanvas"/>, in that canvas's fill colour.</summary>
+    public class Canvas
+    {
+        private readonly PdfCanvas _pdfCanvas;
+        private PdfFont _font;
+        private float _fontSize;
+
+        public Canvas(PdfCanvas pdfCanvas, Rectangle rootArea) { _pdfCanvas = pdfCanvas; }
+        public Canvas SetFont(PdfFont font) { _font = font; return this; }
+        public Canvas SetFontSize(float fontSize) { _fontSize = fontSize; return this; }
+
+        /// <summary>Writes text centred on x with its bottom at y (the only alignment callers ask for), turned counterclockwise by radAngle radians.</summary>
+        public Canvas ShowTextAligned(string text, float x, float y, TextAlignment? textAlign, VerticalAlignment? vertAlign, float radAngle)
+        {
+            var gfx = _pdfCanvas.Gfx;
+            var state = gfx.Save();
+            gfx.RotateAtTransform(-radAngle * 180 / Math.PI, new XPoint(x, _pdfCanvas.Height - y));
+            gfx.DrawString(text, _font.ToXFont(_fontSize), _pdfCanvas.Brush, x, _pdfCanvas.Height - y, XStringFormats.BottomCenter);
+            gfx.Restore(state);
+            return this;
+        }
+
+        public void Close() => _pdfCanvas.Gfx.Dispose();
+    }
 
     /// <summary>Lays elements out top down on pages of the given size, inside 36pt margins, adding pages as they fill.</summary>
     public class Document
@@ -138,14 +162,13 @@ namespace iText.Layout
                 if (part is Tab) runs.Add(new List<Text>());
                 else runs[runs.Count - 1].Add((Text)part);
             }
-            double x = Margin + Offset(gfx, p, runs[0], p.Alignment == TextAlignment.CENTER ? 0.5 : p.Alignment == TextAlignment.RIGHT ? 1 : 0, Width);
+            double x = Margin + Offset(gfx, p, runs[0], p.Alignment == TextAlignment.CENTER ? 0.5 : 0, Width);
             x = Draw(gfx, p, runs[0], x, baseline);
             for (int i = 1; i < runs.Count; i++)
             {
                 var stop = i - 1 < p.TabStops.Count ? p.TabStops[i - 1] : null;
                 double at = Margin + Math.Min(stop?.Position ?? x - Margin, Width);
-                double start = stop?.Alignment == TabAlignment.RIGHT ? at - Measure(gfx, p, runs[i])
-                    : stop?.Alignment == TabAlignment.CENTER ? at - Measure(gfx, p, runs[i]) / 2 : at;
+                double start = stop?.Alignment == TabAlignment.RIGHT ? at - Measure(gfx, p, runs[i]) : at;
                 if (stop?.Leader != null && start > x + 4)
                 {
                     var pen = new XPen(XColors.Black, 1) { DashStyle = XDashStyle.Dot };
@@ -157,7 +180,7 @@ namespace iText.Layout
             return this;
         }
 
-        private static XFont FontOf(Paragraph p, Text t) => (t.Font ?? p.Font ?? new PdfFont("Arial")).ToXFont(FontSize);
+        private static XFont FontOf(Paragraph p, Text t) => (t.Font ?? p.Font).ToXFont(FontSize);
 
         private static double Measure(XGraphics gfx, Paragraph p, List<Text> run)
         {
