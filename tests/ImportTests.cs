@@ -18,13 +18,16 @@ namespace Tests
         [InlineData("a.SYTB", Tendering, false)]
         [InlineData("a.SYZB", "obvovik.水利.通用.资审", false)]
         [InlineData("a.SYZB", null, false)]
+        [InlineData("a.SYZB", "<", false)]
         public void AcceptZBFile_TakesOnlyThisRegionsTenderPackages(string name, string template, bool accepted)
         {
             var dir = Packages.NewFolder();
             var file = template == null ? Path.Combine(dir, name) : Packages.Make(dir, name, template, Packages.Tender());
             if (template == null) File.WriteAllText(file, "not a zip");
             var module = new Module();
+            var from = DateTime.Now.Ticks;
             Assert.Equal(accepted, module.AcceptZBFile(file));
+            AssertNoUnpackedFolderSince(from);
             Assert.Equal(template != null, module.VerifyZBFile(file));
         }
 
@@ -71,10 +74,20 @@ namespace Tests
         [InlineData("a.SYSQ", "obvovik.水利.通用.申请", true)]
         [InlineData("a.SYSQ", "other.水利.通用.申请", false)]
         [InlineData("a.ZIP", "obvovik.水利.通用.投标", false)]
+        [InlineData("a.SYTB", "<", false)]
         public void Viewer_AcceptSln_TakesItsPackageKinds(string name, string template, bool accepted)
         {
             var file = Packages.Make(Packages.NewFolder(), name, template, null, "a.pdf");
+            var from = DateTime.Now.Ticks;
             Assert.Equal(accepted, new GViewerRegionModule().AcceptSln(file));
+            AssertNoUnpackedFolderSince(from);
+        }
+
+        /// <summary>The package checks unpack into a temp folder named by the tick count; none may stay behind.</summary>
+        private static void AssertNoUnpackedFolderSince(long from)
+        {
+            var to = DateTime.Now.Ticks;
+            Assert.DoesNotContain(Directory.GetDirectories(Path.GetTempPath()), d => long.TryParse(Path.GetFileName(d), out var t) && t >= from && t <= to);
         }
 
         private static Model WaitForSaved(Solution sln, Func<Model, bool> done)

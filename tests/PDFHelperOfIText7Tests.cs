@@ -72,20 +72,23 @@ namespace Tests
         [Fact]
         public void InsertCatalog_ListsEachBookmarkWithItsPage()
         {
+            PDFHelperOfIText7.InsertCatalogToPDF(MakePdf("earlier.pdf", new[] { 303 }, doc => doc.Outlines.Add("前言", doc.Pages[0])));
             var file = MakePdf("bid.pdf", new[] { 300, 301, 302 }, doc =>
             {
                 doc.Outlines.Add("第一章", doc.Pages[0]).Outlines.Add("第一节", doc.Pages[1]);
+                var link = new PdfSharp.Pdf.PdfOutline { Title = "网站" };
+                link.Elements["/A"] = new PdfDictionary(doc) { Elements = { ["/S"] = new PdfName("/URI"), ["/URI"] = new PdfString("http://localhost/") } };
+                doc.Outlines.Add(link);
                 doc.Outlines.Add("第三章", doc.Pages[2]);
             });
-            int before = PDFHelperOfIText7.TheRevenantNominations.Count;
             PDFHelperOfIText7.InsertCatalogToPDF(file);
-            var listed = PDFHelperOfIText7.TheRevenantNominations.Skip(before).Select(o => o.Title + o.PageNum);
+            var listed = PDFHelperOfIText7.TheRevenantNominations.Select(o => o.Title + o.PageNum);
             Assert.Equal(new[] { "第一章1", "第一节2", "第三章3" }, listed);
             var doc = Open(file);
             Assert.Equal(new[] { 595, 300, 301, 302 }, Widths(doc));
             var catalog = Content(doc.Pages[0]);
             Assert.Contains(Encoded("目录"), catalog);
-            foreach (var line in PDFHelperOfIText7.TheRevenantNominations.Skip(before))
+            foreach (var line in PDFHelperOfIText7.TheRevenantNominations)
             {
                 Assert.Contains(Encoded(line.Title), catalog);
                 Assert.Contains(Encoded((line.PageNum - 1).ToString()) + " Tj", catalog);

@@ -56,6 +56,11 @@ namespace Tests
             page.是否联合体投标 = "否";
             data.开标一览表[0].列内容 = "100";
             Assert.Equal(1, page.SumErrorCount());
+            var raised = new System.Collections.Generic.List<string>();
+            page.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            page.是否接受联合体投标 = "是";
+            Assert.True(page.联合体投标是否显示);
+            Assert.Contains("联合体投标是否显示", raised);
         }
 
         [Theory]
@@ -76,6 +81,7 @@ namespace Tests
         {
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             ServiceManager.SlnService.CurrentSln = new Solution { WorkDir = dir };
+            Assert.Equal(0, new TemplateNode().SumErrorCount());
             var node = new TemplateNode { File = "投标函.docx", MustImportUserFile = true };
             Assert.Equal("模板文件不存在", node["File"]);
             Assert.Equal("尚未导入用户文件", node["UserFile"]);

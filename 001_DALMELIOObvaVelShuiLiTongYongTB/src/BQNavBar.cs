@@ -387,9 +387,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                         }
                         else if (DocumentHelper.IsType(wordFileName, FileExt.XLSX) || DocumentHelper.IsType(wordFileName, FileExt.XLS))
                         {
-                            // Spreadsheets are copied to the PDF path unchanged, so OpenDocument
-                            // will not recognise them as PDF.
-                            DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath);
+                            // Spreadsheets are converted to the PDF, and the original is kept
+                            // beside it as the Excel attachment.
+                            new DALMELIO.Framework.WordHelper().WordToPdf(wordFileName, 清单NavBar.FilePath);
+                            DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.XLSX);
                         }
                         else
                         {

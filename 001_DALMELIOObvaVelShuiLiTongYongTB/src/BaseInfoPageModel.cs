@@ -170,6 +170,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 }
                 DataModel<Model>.Current.项目信息.是否接受联合体投标 = value;
                 this.RaisePropertyChanged("是否接受联合体投标");
+                this.RaisePropertyChanged("联合体投标是否显示");
             }
         }
         /// <summary>

@@ -93,9 +93,13 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 if (sfd.ShowDialog() == true)
                 {
                     // The old file is removed first; Copy with overwrite then writes the new one.
-                    if (File.Exists(sfd.FileName))
-                        File.Delete(sfd.FileName);
-                    File.Copy(item.FilePath, sfd.FileName, true);
+                    // The document itself picked as the target is already there and stays.
+                    if (!string.Equals(Path.GetFullPath(sfd.FileName), Path.GetFullPath(item.FilePath), StringComparison.OrdinalIgnoreCase))
+                    {
+                        if (File.Exists(sfd.FileName))
+                            File.Delete(sfd.FileName);
+                        File.Copy(item.FilePath, sfd.FileName, true);
+                    }
                     MessageBox.Show("文件导出成功");
                 }
             }

@@ -113,6 +113,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 pb.Close();
             }
+            foreach (SignBrowser sb in SignsCache.Values)
+            {
+                sb.Close();
+            }
 
         }
 

@@ -33,7 +33,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 string ch;
                 decimal inputValue = 0;//要转换的Decimal数字
                 //----输入合法性验证
-                if (string.IsNullOrEmpty(value) || !System.Text.RegularExpressions.Regex.Match(value, "^[0-9]+.?[0-9]*$", System.Text.RegularExpressions.RegexOptions.Singleline).Success || !decimal.TryParse(value, out inputValue))
+                if (string.IsNullOrEmpty(value) || !System.Text.RegularExpressions.Regex.Match(value, @"^[0-9]+\.?[0-9]*$", System.Text.RegularExpressions.RegexOptions.Singleline).Success || !decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out inputValue))
                 {
                     // Null, empty, negative or non-numeric input gives an empty string; the
                     // pattern allows digits only, so a leading minus sign fails here.

@@ -469,6 +469,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 // The wheel event is re-raised as a bubbling MouseWheel from the ListBox so the
                 // enclosing ScrollViewer scrolls the page instead of the list taking the wheel.
+                e.Handled = true;
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta)
                 {
                     RoutedEvent = UIElement.MouseWheelEvent,

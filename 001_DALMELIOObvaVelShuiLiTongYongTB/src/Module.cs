@@ -202,7 +202,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 IcoImage = "导出工程量清单",
                 VisibleExpr = () =>
                 {
-                    return DataModel<Model>.Current.项目信息.项目类型 == "施工";
+                    return DataModel<Model>.Current.项目信息?.项目类型 == "施工";
                 },
                 Command = new RelayCommand(sender =>
                 {
@@ -252,9 +252,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     }
                     catch (Exception ex)
                     {
-                        // A failure is only logged. No message is shown, and the success message
-                        // is skipped.
+                        // A failure is logged and shown in place of the success message.
                         ServiceManager.LoggerFacade.Error("导出招标文件:" + ex.Message + "     "  + ex.InnerException, null);
+                        GMessageHelper.ShowFailInfo("导出工程量清单失败：" + ex.Message);
                     }
                 }, () =>
                 {
@@ -297,6 +297,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     catch (Exception ex)
                     {
                         ServiceManager.LoggerFacade.Error("导出招标文件:" + ex.Message + "     " + ex.InnerException, null);
+                        GMessageHelper.ShowFailInfo("导出招标文件失败：" + ex.Message);
                     }
                 }, () =>
                 {
@@ -312,6 +313,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         public override bool AcceptZBFile(string zbfile)
         {
             string regionName = "";
+            // Unpacks into a fresh temp folder named after the current tick count, so separate
+            // checks use separate folders; it is removed whatever the outcome.
+            var t = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.DateTime.Now.Ticks.ToString());
             try
             {
                 // The extension check ignores case, so "a.syzb" passes as ".SYZB".
@@ -319,9 +323,6 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     return false;
                 }
-                // Unpacks into a fresh temp folder named after the current tick count, so separate
-                // checks use separate folders.
-                var t = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.DateTime.Now.Ticks.ToString());
                 var fileXml = ZipHelper.UnZipFindOneFile(zbfile, t, "CAInfo.xml");
                 if (string.IsNullOrEmpty(fileXml) || !System.IO.File.Exists(fileXml))
                 {
@@ -335,14 +336,17 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     return false;
                 }
                 regionName = (node as System.Xml.XmlNode).InnerText;
-                if (System.IO.Directory.Exists(t))
-                {
-                    System.IO.Directory.Delete(t, true);
-                }
             }
             catch (Exception ex)
             {
                 ServiceManager.LoggerFacade.Error(ex);
+            }
+            finally
+            {
+                if (System.IO.Directory.Exists(t))
+                {
+                    System.IO.Directory.Delete(t, true);
+                }
             }
             // Any exception leaves regionName empty, so the result is false. Only
             // "obvovik.水利.通用.招标" is accepted.

@@ -14,8 +14,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     public class PDFHelperOfIText7
     {
         /// <summary>
-        /// This static list is never cleared, so each call to InsertCatalogToPDF adds to the
-        /// entries left by earlier calls.
+        /// The catalog entries of the document that InsertCatalogToPDF handled last; each call
+        /// clears the list before it fills it.
         /// </summary>
         public static List<OutLineForCol> TheRevenantNominations = new List<OutLineForCol>();
         public class OutLineForCol
@@ -86,12 +86,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 sourcePdf = new PdfDocument(new PdfReader(sourcePdfPath));
                 //将源PDF文件的页面合并到目标PDF文件中
                 merger.Merge(sourcePdf, 1, sourcePdf.GetNumberOfPages());
+                sourcePdf.Close();
             }
 
             merger.Close();
-            // Only the last source document is closed here, and an empty sourcePdfs array leaves
-            // sourcePdf null at this point.
-            sourcePdf.Close();
             destPdf.Close();
         }
 
@@ -106,6 +104,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             PdfDocument sourcePdf = new PdfDocument(new PdfReader(tempPdf));
             var tempOutLines = sourcePdf.GetOutlines(true);
             var tempTree = sourcePdf.GetCatalog().GetNameTree(PdfName.Dests);
+            TheRevenantNominations.Clear();
             // Flattens the outline tree into title and page pairs; the page numbers are counted
             // within the original file, before any catalog pages are added.
             InitListOutLines(tempOutLines, sourcePdf, tempTree);
@@ -125,14 +124,16 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             catalogPdf.Close();
             sourcePdf.Close();
             allPdf.Close();
+            File.Delete(tempPdf);
+            File.Delete(catalogPdfFile);
         }
         private static void InitListOutLines(PdfOutline root, PdfDocument sourcePdf, PdfNameTree destsTree, int totalPage = 0)
         {
             var outLineName = root.GetTitle();
 
-            // Skips the root entry, identified by its title "Outlines"; every other entry must
-            // have a destination that resolves to a page.
-            if (!outLineName.Equals("Outlines"))
+            // Skips the root entry, identified by its title "Outlines", and entries without a
+            // destination, such as those that run an action; the others must resolve to a page.
+            if (!outLineName.Equals("Outlines") && root.GetDestination() != null)
             {
                 var tempPageNumber = sourcePdf.GetPageNumber(root.GetDestination().GetDestinationPage(destsTree.GetNames())) + totalPage;
 

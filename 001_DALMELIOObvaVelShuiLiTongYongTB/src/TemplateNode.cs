@@ -300,7 +300,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             var ext = Path.GetExtension(node.File);
             // Any extension other than .html, including none, counts as a Word node, and a null
             // File also takes this branch.
-            if (ext.ToLower() == ".html")
+            if (ext?.ToLower() == ".html")
             {
                 return node.MarkNode ? ENodeEnum.HtmlMark : ENodeEnum.HtmlNode;
             }

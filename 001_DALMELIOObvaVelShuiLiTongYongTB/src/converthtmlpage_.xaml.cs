@@ -225,6 +225,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
                             {
                                 if (!File.Exists(tempfile.target))
                                 {
+                                    File.Delete(outfiletmp);
                                     throw new Exception($"缺失文件[{tempfile.target}]");
                                 }
                             }

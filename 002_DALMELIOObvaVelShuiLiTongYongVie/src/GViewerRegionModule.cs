@@ -73,6 +73,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
         public override bool AcceptSln(string filePath)
         {
             string regionAndName = "";
+            string unzipfolder = Path.Combine(Path.GetTempPath(), DateTime.Now.Ticks.ToString());
             try
             {
                 var ext = Path.GetExtension(filePath).ToUpper().TrimStart('.');
@@ -81,8 +82,6 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                 {
                     return false;
                 }
-
-                string unzipfolder = Path.Combine(Path.GetTempPath(), DateTime.Now.Ticks.ToString());
 
                 var caInfo = ZipHelper.UnZipFindOneFile(filePath, unzipfolder, "CAInfo.xml");
                 if (string.IsNullOrEmpty(caInfo) || !File.Exists(caInfo))
@@ -98,15 +97,17 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                     return false;
                 }
                 regionAndName = element.InnerText;
-
-                if (Directory.Exists(unzipfolder))
-                {
-                    Directory.Delete(unzipfolder, true);
-                }
             }
             catch (Exception expt)
             {
                 ServiceManager.LoggerFacade.Error(expt);
+            }
+            finally
+            {
+                if (Directory.Exists(unzipfolder))
+                {
+                    Directory.Delete(unzipfolder, true);
+                }
             }
             return regionAndName == $"{Region}.{Industry}.通用.投标" ||
                 regionAndName == $"{Region}.{Industry}.通用.招标" ||

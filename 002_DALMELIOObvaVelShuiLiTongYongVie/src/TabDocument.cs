@@ -214,11 +214,15 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         f.FileName = $"{Path.GetFileNameWithoutExtension(BidPath)}_{CurNavBar.Title}";
                         if (f.ShowDialog() == true)
                         {
-                            if (System.IO.File.Exists(f.FileName))
+                            // The document itself picked as the target is already there and stays.
+                            if (!string.Equals(Path.GetFullPath(f.FileName), Path.GetFullPath(CurNavBar.FilePath), StringComparison.OrdinalIgnoreCase))
                             {
-                                System.IO.File.Delete(f.FileName);
+                                if (System.IO.File.Exists(f.FileName))
+                                {
+                                    System.IO.File.Delete(f.FileName);
+                                }
+                                System.IO.File.Copy(CurNavBar.FilePath, f.FileName, true);
                             }
-                            System.IO.File.Copy(CurNavBar.FilePath, f.FileName, true);
                             GMessageHelper.ShowSuccessInfo("导出成功！");
                         }
                     }
@@ -312,8 +316,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         throw new Exception("文件信息损坏");
                     }
 
-                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement).InnerText;
-                    if (string.IsNullOrEmpty(signCA))
+                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement)?.InnerText;
+                    if (string.IsNullOrEmpty(pubKey))
                     {
                         throw new Exception("文件信息损坏");
                     }
@@ -343,7 +347,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         {
                             Title = "工程量清单",
                             FilePath = Path.Combine(pdfFolder, "工程量清单.pdf"),
-                            IsSelected = true,
+                            IsSelected = false,
                         };
                         lst.Add(nav1);
                     }
@@ -363,8 +367,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         throw new Exception("文件信息损坏");
                     }
 
-                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement).InnerText;
-                    if (string.IsNullOrEmpty(signCA))
+                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement)?.InnerText;
+                    if (string.IsNullOrEmpty(pubKey))
                     {
                         throw new Exception("文件信息损坏");
                     }
@@ -406,9 +410,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         throw new Exception("文件信息损坏");
                     }
 
-                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/投标签名公钥") as XmlElement).InnerText;
+                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/投标签名公钥") as XmlElement)?.InnerText;
 
-                    if (string.IsNullOrEmpty(signCA))
+                    if (string.IsNullOrEmpty(pubKey))
                     {
                         throw new Exception("文件信息损坏");
                     }
@@ -448,7 +452,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                     {
                         Title = "技术标",
                         FilePath = Path.Combine(pdfFolder, "技术标.pdf"),
-                        IsSelected = true,
+                        IsSelected = false,
                     };
                     lst.Add(nav1);
 
@@ -458,7 +462,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         {
                             Title = "投标清单",
                             FilePath = Path.Combine(pdfFolder, "投标清单.pdf"),
-                            IsSelected = true,
+                            IsSelected = false,
                         };
                         lst.Add(nav2);
                     }
@@ -478,8 +482,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         throw new Exception("文件信息损坏");
                     }
 
-                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement).InnerText;
-                    if (string.IsNullOrEmpty(signCA))
+                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/招标签名公钥") as XmlElement)?.InnerText;
+                    if (string.IsNullOrEmpty(pubKey))
                     {
                         throw new Exception("文件信息损坏");
                     }
@@ -519,8 +523,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                         throw new Exception("文件信息损坏");
                     }
 
-                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/投标签名公钥") as XmlElement).InnerText;
-                    if (string.IsNullOrEmpty(signCA))
+                    string pubKey = (xmlDoc.SelectSingleNode("CA信息/投标签名公钥") as XmlElement)?.InnerText;
+                    if (string.IsNullOrEmpty(pubKey))
                     {
                         throw new Exception("文件信息损坏");
                     }

@@ -155,7 +155,7 @@ namespace DALMELIO.Framework
             var soffice = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator)
                 .SelectMany(d => new[] { Path.Combine(d, "soffice"), Path.Combine(d, "soffice.exe") })
                 .Concat(new[] { @"C:\Program Files\LibreOffice\program\soffice.exe" })
-                .FirstOrDefault(File.Exists) ?? throw new FileNotFoundException("未安装 LibreOffice（soffice），无法将 Word 文件转换为 PDF");
+                .FirstOrDefault(File.Exists) ?? throw new FileNotFoundException("未安装 LibreOffice（soffice），无法将文件转换为 PDF");
             var outDir = Path.Combine(Path.GetTempPath(), GuidHelper.GetGuidN());
             Directory.CreateDirectory(outDir);
             try
@@ -166,7 +166,7 @@ namespace DALMELIO.Framework
                     process.WaitForExit();
                 }
                 var pdf = Path.Combine(outDir, Path.GetFileNameWithoutExtension(wordFile) + ".pdf");
-                if (!File.Exists(pdf)) throw new Exception("Word 文件转换 PDF 失败：" + wordFile);
+                if (!File.Exists(pdf)) throw new Exception("文件转换 PDF 失败：" + wordFile);
                 File.Copy(pdf, pdfFile, true);
             }
             finally

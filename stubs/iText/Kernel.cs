@@ -182,8 +182,11 @@ namespace iText.Kernel.Pdf
         public IList<PdfOutline> GetAllChildren()
         {
             return _children.Select(o => new PdfOutline(o.Title,
-                PdfDestination.Of(o.Elements["/Dest"] ?? o.Elements.GetDictionary("/A")), o.Outlines)).ToList();
+                PdfDestination.Of(o.Elements["/Dest"] ?? GoTo(o.Elements.GetDictionary("/A"))), o.Outlines)).ToList();
         }
+
+        /// <summary>A GoTo action holds a destination; other actions (a link, a script) have none.</summary>
+        private static Sharp.PdfDictionary GoTo(Sharp.PdfDictionary action) => action?.Elements.GetName("/S") == "/GoTo" ? action : null;
     }
 }
 
