@@ -256,14 +256,14 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         {
             // Adds errors from a loaded HTML page, if any, to the file-existence check, and caches
             // the total in ErrorCount.
-            int flag = 0;
+            int errorCount = 0;
             if (PageModel != null)
             {
-                flag += PageModel.SumErrorCount();
+                errorCount += PageModel.SumErrorCount();
             }
             //mustimport 控制是否启用检验
-            flag += SumValidateErrors(new List<string> { "FilePath" });
-            ErrorCount = flag;
+            errorCount += SumValidateErrors(new List<string> { "FilePath" });
+            ErrorCount = errorCount;
             return ErrorCount;
         }
         #endregion
@@ -353,48 +353,48 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 OpenFileDialog dlg = new OpenFileDialog { Filter = string.Format(@"文件({0})|{0}", 清单NavBar.BQItemEntity.ImportFileExt2) };
                 bool? dialogResult = dlg.ShowDialog();
                 if (dialogResult != true) return;
-                var wordFileName = dlg.FileName;
+                var fileName = dlg.FileName;
 
                 // PDFs are only copied, so the progress estimate is shorter than for conversion.
-                var pbar = new ProgressBarTasker("导入文件") { ConsumingTime = (System.IO.Path.GetExtension(wordFileName) == FileExt.PDF ? 3 : 10) };
+                var pbar = new ProgressBarTasker("导入文件") { ConsumingTime = (System.IO.Path.GetExtension(fileName) == FileExt.PDF ? 3 : 10) };
                 pbar.StartAsync(() =>
                 {
                     try
                     {
                         pbar.Percent = 20;
-                        if (DocumentHelper.IsType(wordFileName, FileExt.DOCX))
+                        if (DocumentHelper.IsType(fileName, FileExt.DOCX))
                         {
-                            if (!DocumentHelper.IsWord(wordFileName))
+                            if (!DocumentHelper.IsWord(fileName))
                             {
                                 throw new Exception("文件被其他软件占用或者不是有效的doc、docx格式！");
                             }
                             var wordHelper = new DALMELIO.Framework.WordHelper();
                             // Word conversion writes to the full path under the work directory, as
                             // the copy below does.
-                            wordHelper.WordToPdf(wordFileName, 清单NavBar.FilePath);
+                            wordHelper.WordToPdf(fileName, 清单NavBar.FilePath);
                             // Keeps the original Word file next to the PDF, with the .pdf ending
                             // swapped for .docx.
-                            DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX);
+                            DocumentHelper.FileCopy(fileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX);
                         }
-                        else if (DocumentHelper.IsType(wordFileName, FileExt.PDF))
+                        else if (DocumentHelper.IsType(fileName, FileExt.PDF))
                         {
                             // Signed PDFs are refused.
-                            if (DocumentHelper.isSignature(wordFileName)) throw new Exception("文件中检测到签章！");
+                            if (DocumentHelper.IsSignature(fileName)) throw new Exception("文件中检测到签章！");
                             // Reads the outlines only so an unreadable PDF throws here before it
                             // is copied in.
-                            PDFHelper.GetOutlines(wordFileName, false);
-                            DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath);
+                            PDFHelper.GetOutlines(fileName, false);
+                            DocumentHelper.FileCopy(fileName, 清单NavBar.FilePath);
                         }
-                        else if (DocumentHelper.IsType(wordFileName, FileExt.XLSX) || DocumentHelper.IsType(wordFileName, FileExt.XLS))
+                        else if (DocumentHelper.IsType(fileName, FileExt.XLSX) || DocumentHelper.IsType(fileName, FileExt.XLS))
                         {
                             // Spreadsheets are converted to the PDF, and the original is kept
                             // beside it as the Excel attachment.
-                            new DALMELIO.Framework.WordHelper().WordToPdf(wordFileName, 清单NavBar.FilePath);
-                            DocumentHelper.FileCopy(wordFileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.XLSX);
+                            new DALMELIO.Framework.WordHelper().WordToPdf(fileName, 清单NavBar.FilePath);
+                            DocumentHelper.FileCopy(fileName, 清单NavBar.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.XLSX);
                         }
                         else
                         {
-                            throw new Exception(String.Format("不支持的文件类型[{0}]", System.IO.Path.GetExtension(wordFileName)));
+                            throw new Exception(String.Format("不支持的文件类型[{0}]", System.IO.Path.GetExtension(fileName)));
                         }
                         pbar.Percent = 90;
                         // Raised before the UI update so the model records the change even if
@@ -484,8 +484,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         public override int SumErrorCount()
         {
             // This page adds no errors; missing files are counted by its nav bar.
-            var flag = 0;
-            return flag;
+            return 0;
         }
         #endregion
     }
@@ -509,28 +508,28 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 RaisePropertyChanged("Document");
             }
         }
-        private TemplateNode _node;
+        private TemplateNode _selectedNode;
 
 
         public TemplateNode SelectedNode
         {
-            get { return _node; }
+            get { return _selectedNode; }
             set
             {
-                if (Equals(_node, value)) return;
-                _node = value;
+                if (Equals(_selectedNode, value)) return;
+                _selectedNode = value;
                 RaisePropertyChanged("SelectedNode");
             }
         }
-        private string _type;
+        private string _bqType;
 
         public string BQType
         {
-            get { return _type; }
+            get { return _bqType; }
             set
             {
-                if (string.Equals(_type, value, StringComparison.Ordinal)) return;
-                _type = value;
+                if (string.Equals(_bqType, value, StringComparison.Ordinal)) return;
+                _bqType = value;
                 RaisePropertyChanged("BQType");
             }
         }
@@ -641,13 +640,13 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// <returns></returns>
         public override int SumErrorCount()
         {
-            var flag = 0;
+            var errorCount = 0;
             // Total over all tabs; each nav bar also refreshes its own ErrorCount.
             foreach (var node in Nodes)
             {
-                flag += node.SumErrorCount();
+                errorCount += node.SumErrorCount();
             }
-            return flag;
+            return errorCount;
         }
     }
 }

@@ -24,10 +24,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 try
                 {
-                    var bqitem = (sender as TabControl).SelectedItem as BQNavBar;
-                    if (bqitem != null)
+                    var navBar = (sender as TabControl).SelectedItem as BQNavBar;
+                    if (navBar != null)
                     {
-                        bqitem.OpenDocument();
+                        navBar.OpenDocument();
                     }
                 }
                 catch (Exception ex)
@@ -36,7 +36,6 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     // switching.
                     ServiceManager.LoggerFacade.Error(ex);
                 }
-                ;
             }));
         }
 

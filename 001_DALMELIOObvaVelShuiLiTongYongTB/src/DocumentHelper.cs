@@ -217,7 +217,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         /// <param name="filepath"></param>
         /// <returns></returns>
-        public static bool isSignature(this string filepath)
+        public static bool IsSignature(this string filepath)
         {
             return false;
         }
@@ -288,11 +288,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             bool isTrue = false;
             // ext is a '|'-separated list such as FileExt.Img, compared case-insensitively with
             // the file's extension.
-            string[] spcilExt = ext.Split('|');
-            foreach (var item in spcilExt)
+            string[] extensions = ext.Split('|');
+            foreach (var item in extensions)
             {
-                var imgType = Path.GetExtension(file).ToLower();
-                var temp = item.ToLower();
                 if (Path.GetExtension(file).ToLower().Equals(item.ToLower()))
                 {
                     isTrue = true;

@@ -12,12 +12,12 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         {
             // Expects an absolute URI string; null or empty gives no image. A relative path throws
             // when the Uri is built.
-            var img = (string)value;
-            if (string.IsNullOrEmpty(img))
+            var uriString = (string)value;
+            if (string.IsNullOrEmpty(uriString))
             {
                 return null;
             }
-            return new BitmapImage(new Uri(img,UriKind.Absolute));
+            return new BitmapImage(new Uri(uriString,UriKind.Absolute));
 
         }
 

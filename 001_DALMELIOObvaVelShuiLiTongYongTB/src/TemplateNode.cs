@@ -278,18 +278,18 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         }
         public override int SumErrorCount()
         {
-            int n = 0;
+            int errorCount = 0;
             // HTML nodes report the errors of their page model, while Word nodes only check that
             // their files exist.
             if (this.IsHtml() && this.PageModel != null)
             {
-                n += PageModel.SumErrorCount();
+                errorCount += PageModel.SumErrorCount();
             }
             if (this.IsWord())
             {
-                n += base.SumValidateErrors(new List<string>() { "File", "UserFile" });
+                errorCount += base.SumValidateErrors(new List<string>() { "File", "UserFile" });
             }
-            ErrorCount = n;
+            ErrorCount = errorCount;
             return base.ErrorCount;
         }
     }
@@ -311,13 +311,13 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         }
         public static bool IsHtml(this TemplateNode node)
         {
-            var t = node.NodeEnum();
-            return t == ENodeEnum.HtmlMark || t == ENodeEnum.HtmlNode;
+            var nodeType = node.NodeEnum();
+            return nodeType == ENodeEnum.HtmlMark || nodeType == ENodeEnum.HtmlNode;
         }
         public static bool IsWord(this TemplateNode node)
         {
-            var t = node.NodeEnum();
-            return t == ENodeEnum.WordMark || t == ENodeEnum.WordNode;
+            var nodeType = node.NodeEnum();
+            return nodeType == ENodeEnum.WordMark || nodeType == ENodeEnum.WordNode;
         }
         public static bool HasFile(this TemplateNode node)
         {
@@ -366,57 +366,57 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         }
         public static string PageModelClassName(this TemplateNode node)
         {
-            var tempName = Path.GetFileNameWithoutExtension(node.File);
+            var fileName = Path.GetFileNameWithoutExtension(node.File);
             // "XPage.html" maps to "XPageModel", and any other name "X" maps to "XPageModel" as
             // well.
-            if (!tempName.EndsWith("Page"))
+            if (!fileName.EndsWith("Page"))
             {
-                return string.Format("{0}PageModel", tempName);
+                return string.Format("{0}PageModel", fileName);
             }
             else
             {
-                return string.Format("{0}Model", tempName);
+                return string.Format("{0}Model", fileName);
             }
         }
-        static Dictionary<string, Type> _pagemodels;
+        static Dictionary<string, Type> _pageModelTypes;
         public static HtmlPageModel TryGetPageModel(this TemplateNode node)
         {
             if (HasFile(node))
             {
                 //从程序集中获取符合规则的PageModel
-                if (_pagemodels == null)
+                if (_pageModelTypes == null)
                 {
                     var baseType = typeof(HtmlPageModel);
-                    _pagemodels = new Dictionary<string, Type>();
-                    var assembley = Assembly.GetExecutingAssembly();
-                    foreach (var t in assembley.GetTypes())
+                    _pageModelTypes = new Dictionary<string, Type>();
+                    var assembly = Assembly.GetExecutingAssembly();
+                    foreach (var type in assembly.GetTypes())
                     {
                         // Only types whose name ends in "PageModel" and that derive, directly or
                         // through other classes, from HtmlPageModel are registered.
-                        if (t.Name.EndsWith("PageModel"))
+                        if (type.Name.EndsWith("PageModel"))
                         {
-                            var tt = t.BaseType;
-                            while (tt != null)
+                            var ancestor = type.BaseType;
+                            while (ancestor != null)
                             {
-                                if (tt == baseType)
+                                if (ancestor == baseType)
                                 {
-                                    _pagemodels.Add(t.Name, t);
+                                    _pageModelTypes.Add(type.Name, type);
                                     break;
                                 }
                                 else
                                 {
-                                    tt = tt.BaseType;
+                                    ancestor = ancestor.BaseType;
                                 }
                             }
                         }
                     }
                 }
-                var tempPageModelName = node.PageModelClassName();
-                if (!string.IsNullOrEmpty(tempPageModelName))
+                var pageModelName = node.PageModelClassName();
+                if (!string.IsNullOrEmpty(pageModelName))
                 {
-                    if (_pagemodels.ContainsKey(tempPageModelName))
+                    if (_pageModelTypes.ContainsKey(pageModelName))
                     {
-                        return Activator.CreateInstance(_pagemodels[tempPageModelName]) as HtmlPageModel;
+                        return Activator.CreateInstance(_pageModelTypes[pageModelName]) as HtmlPageModel;
                     }
                 }
             }

@@ -303,7 +303,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 // Subscribed after DocTree is set, so the initial DocTree change does not reach
                 // the handler.
                 this.PropertyChanged += TemplatePageModel_PropertyChanged;
-                PreviewCommand = new RelayCommand(this.PreviewHanlder);
+                PreviewCommand = new RelayCommand(this.PreviewHandler);
                 ImportFileCommand = new RelayCommand(this.ImportFileHandler);
                 ExportTemplateCommand = new RelayCommand(this.ExportTemplateHandler);
                 DeleteNodeCommand = new RelayCommand(this.DeleteNodeHandler);
@@ -342,7 +342,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             }
         }
 
-        private void PreviewHanlder(object sender)
+        private void PreviewHandler(object sender)
         {
             try
             {
@@ -421,7 +421,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                         else if (source.IsType(FileExt.PDF))
                         {
                             // Signed PDFs are rejected.
-                            if (source.isSignature())
+                            if (source.IsSignature())
                             {
                                 throw new Exception("文件中检测到签章！");
                             }
@@ -473,19 +473,19 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 var docx = SelectedNode.FilePath().TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX;
                 if (!File.Exists(docx))
                 {
-                    throw new Exception($"不存在模板文件！");
+                    throw new Exception("不存在模板文件！");
                 }
 
-                SaveFileDialog ofd = new SaveFileDialog();
-                ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-                ofd.Filter = "范本文件(*.docx)|*.docx";
-                ofd.FileName = System.IO.Path.GetFileNameWithoutExtension(SelectedNode.File) + FileExt.DOCX;
-                if (ofd.ShowDialog() != true)
+                SaveFileDialog sfd = new SaveFileDialog();
+                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+                sfd.Filter = "范本文件(*.docx)|*.docx";
+                sfd.FileName = System.IO.Path.GetFileNameWithoutExtension(SelectedNode.File) + FileExt.DOCX;
+                if (sfd.ShowDialog() != true)
                 {
                     return;
                 }
 
-                DocumentHelper.FileCopy(docx, ofd.FileName);
+                DocumentHelper.FileCopy(docx, sfd.FileName);
                 GMessageHelper.Success("文件导出成功");
             }
             catch (Exception ex)
@@ -654,13 +654,13 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         public override int SumErrorCount()
         {
-            int r = 0;
+            int errorCount = 0;
             foreach (TemplateNode item in DocTree)
             {
-                r += item.SumErrorCount();
+                errorCount += item.SumErrorCount();
             }
 
-            return r;
+            return errorCount;
         }
     }
 }

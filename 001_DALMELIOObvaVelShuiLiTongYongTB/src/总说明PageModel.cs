@@ -82,42 +82,42 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 var dlg = new OpenFileDialog { Filter = string.Format(@"文件({0})|{0}", 总说明.BQItemEntity.ImportFileExt) };
                 bool? dialogResult = dlg.ShowDialog();
                 if (dialogResult != true) return;
-                var wordFileName = dlg.FileName;
+                var fileName = dlg.FileName;
 
-                var pbar = new ProgressBarTasker("导入文件") { ConsumingTime = (System.IO.Path.GetExtension(wordFileName) == FileExt.PDF ? 3 : 10) };
+                var pbar = new ProgressBarTasker("导入文件") { ConsumingTime = (System.IO.Path.GetExtension(fileName) == FileExt.PDF ? 3 : 10) };
                 pbar.StartAsync(() =>
                 {
                     try
                     {
                         pbar.Percent = 20;
-                        if (DocumentHelper.IsType(wordFileName, FileExt.DOCX))
+                        if (DocumentHelper.IsType(fileName, FileExt.DOCX))
                         {
-                            if (!DocumentHelper.IsWord(wordFileName))
+                            if (!DocumentHelper.IsWord(fileName))
                             {
                                 throw new Exception("文件被其他软件占用或者不是有效的doc、docx格式！");
                             }
                             var wordHelper = new WordHelper();
                             // Unlike the bill import, this converts straight to the full path
                             // under the work directory.
-                            wordHelper.WordToPdf(wordFileName, 总说明.FilePath);
-                            DocumentHelper.FileCopy(wordFileName, 总说明.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX);
+                            wordHelper.WordToPdf(fileName, 总说明.FilePath);
+                            DocumentHelper.FileCopy(fileName, 总说明.FilePath.TrimEnd(FileExt.PDF, StringComparison.Ordinal) + FileExt.DOCX);
                         }
-                        else if (DocumentHelper.IsType(wordFileName, FileExt.PDF))
+                        else if (DocumentHelper.IsType(fileName, FileExt.PDF))
                         {
                             // The signature check applies to the general description only; a
                             // signed cover PDF is accepted.
-                            if (总说明.Title.Equals("总说明") && DocumentHelper.isSignature(wordFileName)) throw new Exception("文件中检测到签章！");
-                            DocumentHelper.FileCopy(wordFileName, 总说明.FilePath);
+                            if (总说明.Title.Equals("总说明") && DocumentHelper.IsSignature(fileName)) throw new Exception("文件中检测到签章！");
+                            DocumentHelper.FileCopy(fileName, 总说明.FilePath);
                         }
-                        else if (DocumentHelper.IsImgType(wordFileName, FileExt.Img))
+                        else if (DocumentHelper.IsImgType(fileName, FileExt.Img))
                         {
                             // An image is wrapped into a single PDF at the target path using iText
                             // 7.
-                            PDFHelperOfIText7.InsertImgToPdf(wordFileName, 总说明.FilePath);
+                            PDFHelperOfIText7.InsertImgToPdf(fileName, 总说明.FilePath);
                         }
                         else
                         {
-                            throw new Exception(String.Format("不支持的文件类型[{0}]", System.IO.Path.GetExtension(wordFileName)));
+                            throw new Exception(String.Format("不支持的文件类型[{0}]", System.IO.Path.GetExtension(fileName)));
                         }
                         pbar.Percent = 90;
                         DataModel<Model>.Current.RaiseFileChanged();
@@ -161,8 +161,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         public override int SumErrorCount()
         {
             // This page adds no errors; missing files are counted by its nav bar.
-            int flag = 0;
-            return flag;
+            return 0;
         }
 
         #endregion
