@@ -35,17 +35,17 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         {
             get
             {
-                var retstr = string.Empty;
+                var idCardNumber = string.Empty;
                 // Scans every row and keeps the last match, so a duplicate type yields the later
                 // value; empty string when none matches.
                 foreach (var oBidOpening in DataModel<Model>.Current.开标一览表)
                 {
                     if (oBidOpening.类型.Equals("项目负责人身份证号"))
                     {
-                        retstr = oBidOpening.列内容;
+                        idCardNumber = oBidOpening.列内容;
                     }
                 }
-                return retstr;
+                return idCardNumber;
             }
         }
 

@@ -21,8 +21,8 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 // The model is taken from DataContext; if it is null or of another type the page
                 // loads without initialising items.
-                var config = DataContext as EvaluationReviewLinkPageModel;
-                if (config != null) config.InitializeItems();
+                var pageModel = DataContext as EvaluationReviewLinkPageModel;
+                if (pageModel != null) pageModel.InitializeItems();
             }
             catch (Exception ex)
             {

@@ -44,20 +44,20 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         public void InitializeItems()
         {
             Items = new ObservableCollection<EvaluationReviewLinkTabItemModel>();
-            var lists = DataModel<Model>.Current.项目信息.评标办法 == "综合评估法" ?
+            var steps = DataModel<Model>.Current.项目信息.评标办法 == "综合评估法" ?
                 DataModel<Model>.Current.评标办法.综合评估法评审步骤 : DataModel<Model>.Current.评标办法.经评审的最低投标价法评审步骤;
-            if (lists != null)
+            if (steps != null)
             {
-                foreach (var item in lists)
+                foreach (var step in steps)
                 {
                     // Bid price steps get no review tab.
-                    if (!item.是否投标报价)
+                    if (!step.是否投标报价)
                     {
                         var table = new EvaluationReviewLinkTableControl();
-                        table.DataContext = new EvaluationReviewLinkTablePageModel(item);
+                        table.DataContext = new EvaluationReviewLinkTablePageModel(step);
                         Items.Add(new EvaluationReviewLinkTabItemModel()
                         {
-                            Header = item.评审步骤名称,
+                            Header = step.评审步骤名称,
                             Content = table
                         });
                     }
@@ -65,7 +65,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             }
             // The check is on the source steps, not the tabs made, so with only bid price steps
             // Items is empty while SelectedIndex is 0.
-            if (lists != null && lists.Count > 0)
+            if (steps != null && steps.Count > 0)
                 SelectedIndex = 0;
         }
 

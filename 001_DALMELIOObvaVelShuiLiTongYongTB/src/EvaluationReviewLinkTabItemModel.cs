@@ -53,9 +53,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         public override int SumErrorCount()
         {
-            var item = Content!.DataContext as WpfPageModel;
-            if (item == null) return 0;
-            return item.SumErrorCount();
+            var pageModel = Content!.DataContext as WpfPageModel;
+            if (pageModel == null) return 0;
+            return pageModel.SumErrorCount();
         }
     }
 }

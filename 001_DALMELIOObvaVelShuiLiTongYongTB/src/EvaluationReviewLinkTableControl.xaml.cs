@@ -15,7 +15,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
             InitializeComponent();
             // This runs on Loaded, once DataContext is set, and hides column 3 for 是否合格制 steps.
             // Without that model or a Step, the column keeps its declared visibility.
-            Loaded += (s, o) => {
+            Loaded += (sender, args) => {
                 try {
                     if ((DataContext as EvaluationReviewLinkTablePageModel)?.Step != null) {
                         dtlist.Columns[3].Visibility = (DataContext as EvaluationReviewLinkTablePageModel).Step.是否合格制

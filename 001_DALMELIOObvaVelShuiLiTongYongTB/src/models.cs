@@ -15,21 +15,21 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// or width still raises a change; the bool and decimal fields use plain equality.
         /// </summary>
         private string _index;
-        private string _steps;
+        private string _stepName;
         private bool _isQualified;
-        private bool _istechnical;
-        private bool _paid;
+        private bool _isTechnical;
+        private bool _isBidPrice;
         private decimal _score;
         /// <summary>
         /// Kept as a string beside the bool 是否技术标; the two are separate properties and setting one
         /// never updates the other.
         /// </summary>
-        private string _m_istechnical;
+        private string _isTechnicalText;
         private string _reviewType;
         private string _isHidden;
         private decimal _weightCoefficient;
         private decimal _totalScore;
-        private ObservableCollection<EvaluationReviewLinkItem> _evaluationReviewLinkItem;
+        private ObservableCollection<EvaluationReviewLinkItem> _reviewItems;
 
         public string 序号
         {
@@ -46,11 +46,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         public string 评审步骤名称
         {
-            get { return _steps; }
+            get { return _stepName; }
             set
             {
-                if (string.Equals(_steps, value, StringComparison.Ordinal)) return;
-                _steps = value;
+                if (string.Equals(_stepName, value, StringComparison.Ordinal)) return;
+                _stepName = value;
                 RaisePropertyChanged("评审步骤名称");
             }
         }
@@ -68,22 +68,22 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         public bool 是否技术标
         {
-            get { return _istechnical; }
+            get { return _isTechnical; }
             set
             {
-                if (_istechnical == value) return;
-                _istechnical = value;
+                if (_isTechnical == value) return;
+                _isTechnical = value;
                 RaisePropertyChanged("是否技术标");
             }
         }
 
         public bool 是否投标报价
         {
-            get { return _paid; }
+            get { return _isBidPrice; }
             set
             {
-                if (_paid == value) return;
-                _paid = value;
+                if (_isBidPrice == value) return;
+                _isBidPrice = value;
                 RaisePropertyChanged("是否投标报价");
             }
         }
@@ -100,11 +100,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         public string m是否技术标
         {
-            get { return _m_istechnical; }
+            get { return _isTechnicalText; }
             set
             {
-                if (string.Equals(_m_istechnical, value, StringComparison.Ordinal)) return;
-                _m_istechnical = value;
+                if (string.Equals(_isTechnicalText, value, StringComparison.Ordinal)) return;
+                _isTechnicalText = value;
                 RaisePropertyChanged("m是否技术标");
             }
         }
@@ -181,11 +181,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         public bool IsEditable
         {
-            get { return _sisEditable; }
+            get { return _isEditable; }
             set
             {
-                if (_sisEditable == value) return;
-                _sisEditable = value;
+                if (_isEditable == value) return;
+                _isEditable = value;
                 RaisePropertyChanged("IsEditable");
             }
         }
@@ -196,20 +196,20 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         private bool _scoreIsEditable = true;
         private bool _canDelete = true;
-        private bool _sisEditable = true;
+        private bool _isEditable = true;
         /// <summary>
         /// Replacing the whole collection raises 评审项; adding or removing items inside it is
         /// reported only by the ObservableCollection itself.
         /// </summary>
         public ObservableCollection<EvaluationReviewLinkItem> 评审项
         {
-            get { return _evaluationReviewLinkItem; }
+            get { return _reviewItems; }
             set
             {
                 // Equals here compares references, so assigning the same collection instance
                 // raises no change even if its contents differ.
-                if (Equals(_evaluationReviewLinkItem, value)) return;
-                _evaluationReviewLinkItem = value;
+                if (Equals(_reviewItems, value)) return;
+                _reviewItems = value;
                 RaisePropertyChanged("评审项");
             }
         }
