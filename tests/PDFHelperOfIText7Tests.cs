@@ -82,13 +82,13 @@ namespace Tests
                 doc.Outlines.Add("第三章", doc.Pages[2]);
             });
             PDFHelperOfIText7.InsertCatalogToPDF(file);
-            var listed = PDFHelperOfIText7.TheRevenantNominations.Select(o => o.Title + o.PageNum);
+            var listed = PDFHelperOfIText7.CatalogEntries.Select(o => o.Title + o.PageNum);
             Assert.Equal(new[] { "第一章1", "第一节2", "第三章3" }, listed);
             var doc = Open(file);
             Assert.Equal(new[] { 595, 300, 301, 302 }, Widths(doc));
             var catalog = Content(doc.Pages[0]);
             Assert.Contains(Encoded("目录"), catalog);
-            foreach (var line in PDFHelperOfIText7.TheRevenantNominations)
+            foreach (var line in PDFHelperOfIText7.CatalogEntries)
             {
                 Assert.Contains(Encoded(line.Title), catalog);
                 Assert.Contains(Encoded((line.PageNum - 1).ToString()) + " Tj", catalog);

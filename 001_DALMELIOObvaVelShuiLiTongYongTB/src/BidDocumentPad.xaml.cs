@@ -49,8 +49,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     // A node with children is shown as a nested tab set instead of a PDF.
                     if (nav.ChdItems != null && nav.ChdItems.Count > 0)
                     {
-                        var document = new TabDocument(nav.ChdItems);
-                        nav.Viewer = document;
+                        nav.Viewer = new TabDocument(nav.ChdItems);
                     }else if (File.Exists(nav.FilePath) && nav.Viewer == null)
                     {
                         var viewer = new PdfBrowser();

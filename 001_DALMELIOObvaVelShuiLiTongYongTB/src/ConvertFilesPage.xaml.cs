@@ -183,17 +183,17 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
                     });
                 }
 
-                var isHastqd = false;
+                var hasBidList = false;
                 // If several packages are named 投标清单, the last one decides. With none, this
                 // section and its tab are skipped.
                 foreach (var package in DataModel<Model>.GetInstance().投标清单)
                 {
                     if (package.名称 == "投标清单")
                     {
-                        isHastqd = package.IsImported;
+                        hasBidList = package.IsImported;
                     }
                 }
-                if (isHastqd)
+                if (hasBidList)
                 {
                     //清单
                     {
@@ -221,12 +221,12 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
                             Percent = 70;
                             // All three source PDFs must exist before merging. The first missing
                             // one aborts the whole run.
-                            foreach (var tempfile in outlines)
+                            foreach (var source in outlines)
                             {
-                                if (!File.Exists(tempfile.target))
+                                if (!File.Exists(source.target))
                                 {
                                     File.Delete(outfiletmp);
-                                    throw new Exception($"缺失文件[{tempfile.target}]");
+                                    throw new Exception($"缺失文件[{source.target}]");
                                 }
                             }
                             await Task.Run(() => { PDFHelper.MergePdfFilesInsertFileName(temppdf, outfiletmp, outlines, false, !暗标, false); });
@@ -276,7 +276,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
         /// items. An empty collection yields an empty list.
         /// </summary>
         private List<Outline> GetOutLines(ObservableCollection<TemplateNode> nodes, Outline parent) {
-            var Outlines = new List<Outline>();
+            var outlines = new List<Outline>();
             foreach (var node in nodes) {
                 var file = node.FilePath();
                 if (node.IsHtml()) {
@@ -297,16 +297,16 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
                     throw new Exception($"缺失文件[{file}]");
                 }
 
-                var o = new Outline {
+                var outline = new Outline {
                     title = node.BookMark,
                     target = file,
                     Parent = parent
                 };
-                if (node.ChildNodes.Count > 0) o.items = GetOutLines(node.ChildNodes, o);
-                Outlines.Add(o);
+                if (node.ChildNodes.Count > 0) outline.items = GetOutLines(node.ChildNodes, outline);
+                outlines.Add(outline);
             }
 
-            return Outlines;
+            return outlines;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     /// </summary>
     class IssuancePageModel : NotifyModel
     {
-        private string _file;
+        private string _fileName;
 
         public string Ext
         {
@@ -24,14 +24,14 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
 
         public string FileName
         {
-            get { return _file; }
+            get { return _fileName; }
             set
             {
                 // Ordinal equality check stops re-entrant updates: setting FullName below and then
                 // FileName from the dialog would otherwise bounce change notifications.
-                if (string.Equals(this._file, value, StringComparison.Ordinal))
+                if (string.Equals(this._fileName, value, StringComparison.Ordinal))
                     return;
-                this._file = value;
+                this._fileName = value;
                 // Raising the command names makes bindings re-read the command properties, which
                 // hand back fresh RelayCommand instances, so CanExecute is checked again.
                 RaisePropertyChanged("SelectCommand");
@@ -47,16 +47,16 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             }
         }
 
-        private string il;
+        private string _fullName;
 
         public string FullName
         {
-            get { return il; }
+            get { return _fullName; }
             set
             {
-                if (string.Equals(this.il, value, StringComparison.Ordinal))
+                if (string.Equals(this._fullName, value, StringComparison.Ordinal))
                     return;
-                this.il = value;
+                this._fullName = value;
                 RaisePropertyChanged("SelectCommand");
                 RaisePropertyChanged("IssuanceBidFileCommand");
                 RaisePropertyChanged("FullName");
@@ -340,7 +340,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                         Application.Current.Dispatcher.Invoke(()=>
                         {
                             pTask.Percent = 100;
-                            ((DataModelBase)DataModel<Model>.Current).是否已生成 = true;
+                            DataModel<Model>.Current.是否已生成 = true;
                             GMessageHelper.ShowSuccessInfo("标书生成成功！");
                         });
 

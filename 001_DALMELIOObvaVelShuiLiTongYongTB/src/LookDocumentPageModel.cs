@@ -13,20 +13,20 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     public class LookDocumentPageModel : WpfPageModel
     {
         private ObservableCollection<NavBar> _tabItems;
-        public LookDocumentPageModel(string p)
+        public LookDocumentPageModel(string documentName)
         {
             this.TabItems = new ObservableCollection<NavBar>();
             // Only these two names are recognised.
-            if (p == "招标文件")
+            if (documentName == "招标文件")
             {
                 string filepath = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "招标书/GEFile/招标文件.pdf");
-                var nav = new NavBar() { Title = p, IsSelected = true, FilePath = filepath, Viewer = null };
+                var nav = new NavBar() { Title = documentName, IsSelected = true, FilePath = filepath, Viewer = null };
                 // A missing file still gets a tab, with a null viewer, so the page shows an empty
                 // tab instead of failing.
                 if (File.Exists(filepath))
-                    nav.Viewer = DocumentHelper.OpenPDF(filepath, true, true, p);
+                    nav.Viewer = DocumentHelper.OpenPDF(filepath, true, true, documentName);
                 this.TabItems.Add(nav);
-            }else if(p == "工程量清单")
+            }else if(documentName == "工程量清单")
             {
                 string filepath = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "招标书/GEFile/工程量清单.pdf");
                 var nav = new NavBar() { Title = "工程量清单", IsSelected = true, FilePath = filepath, Viewer = null };

@@ -156,9 +156,9 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                     // nothing.
                     if (!ConvertFilesPageModel.IsRunning)
                     {
-                        var p = new ConvertFilesPage();
-                        ServiceManager.WorkBenchService.PoppedUpPad = p;
-                        (p.DataContext as ConvertFilesPageModel)?.StartConvert();
+                        var page = new ConvertFilesPage();
+                        ServiceManager.WorkBenchService.PoppedUpPad = page;
+                        (page.DataContext as ConvertFilesPageModel)?.StartConvert();
                     }
                 }, () =>
                 {
@@ -312,10 +312,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         public override bool AcceptZBFile(string zbfile)
         {
-            string regionName = "";
+            string templateName = "";
             // Unpacks into a fresh temp folder named after the current tick count, so separate
             // checks use separate folders; it is removed whatever the outcome.
-            var t = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.DateTime.Now.Ticks.ToString());
+            var tempDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.DateTime.Now.Ticks.ToString());
             try
             {
                 // The extension check ignores case, so "a.syzb" passes as ".SYZB".
@@ -323,7 +323,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     return false;
                 }
-                var fileXml = ZipHelper.UnZipFindOneFile(zbfile, t, "CAInfo.xml");
+                var fileXml = ZipHelper.UnZipFindOneFile(zbfile, tempDir, "CAInfo.xml");
                 if (string.IsNullOrEmpty(fileXml) || !System.IO.File.Exists(fileXml))
                 {
                     return false;
@@ -335,7 +335,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     return false;
                 }
-                regionName = (node as System.Xml.XmlNode).InnerText;
+                templateName = node.InnerText;
             }
             catch (Exception ex)
             {
@@ -343,14 +343,14 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             }
             finally
             {
-                if (System.IO.Directory.Exists(t))
+                if (System.IO.Directory.Exists(tempDir))
                 {
-                    System.IO.Directory.Delete(t, true);
+                    System.IO.Directory.Delete(tempDir, true);
                 }
             }
-            // Any exception leaves regionName empty, so the result is false. Only
+            // Any exception leaves templateName empty, so the result is false. Only
             // "obvovik.水利.通用.招标" is accepted.
-            return regionName == $"{Region}.{Industry}.通用.招标";
+            return templateName == $"{Region}.{Industry}.通用.招标";
         }
         public override bool VerifyZBFile(string zbfile)
         {
@@ -362,26 +362,26 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// </summary>
         public override bool SyncZBData(string zbfile, string bidName)
         {
-            var tbPath = ServiceManager.SlnService.CurrentSln.WorkDir + @"\招标书\";
-            var zbPath = tbPath + "GEFile.zip";
-            ZipHelper.UnZipFile(zbfile, tbPath);
-            if (System.IO.File.Exists(zbPath))
+            var zbDir = ServiceManager.SlnService.CurrentSln.WorkDir + @"\招标书\";
+            var geFileZip = zbDir + "GEFile.zip";
+            ZipHelper.UnZipFile(zbfile, zbDir);
+            if (System.IO.File.Exists(geFileZip))
             {
-                ZipHelper.UnZipFile(zbPath, tbPath + @"GEFile\");
+                ZipHelper.UnZipFile(geFileZip, zbDir + @"GEFile\");
             }
-            var readPath = System.IO.Path.Combine(tbPath, "GEFile", "Data.xml");
+            var readPath = System.IO.Path.Combine(zbDir, "GEFile", "Data.xml");
             // Data.xml is required. Without it the import throws instead of returning false.
             if (!System.IO.File.Exists(readPath))
             {
                 throw new System.IO.FileNotFoundException("招标文件缺失！");
             }
-            var model1 = XmlSchemaHelper.DESerializer<Model>(System.IO.File.ReadAllText(readPath));
+            var zbModel = XmlSchemaHelper.DESerializer<Model>(System.IO.File.ReadAllText(readPath));
             // Only these four parts come from the tender data. The bid sections and the bid list
             // in the current model are left as they are.
-            DataModel<Model>.Current.项目信息 = model1.项目信息;
-            DataModel<Model>.Current.参数设置信息 = model1.参数设置信息;
-            DataModel<Model>.Current.开标一览表 = model1.开标一览表;
-            DataModel<Model>.Current.评标办法 = model1.评标办法;
+            DataModel<Model>.Current.项目信息 = zbModel.项目信息;
+            DataModel<Model>.Current.参数设置信息 = zbModel.参数设置信息;
+            DataModel<Model>.Current.开标一览表 = zbModel.开标一览表;
+            DataModel<Model>.Current.评标办法 = zbModel.评标办法;
             // The bidder's name goes into the first row of the opening summary. The tender data
             // must therefore contain at least one row.
             DataModel<Model>.Current.开标一览表[0].列内容 = bidName;

@@ -17,7 +17,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// The catalog entries of the document that InsertCatalogToPDF handled last; each call
         /// clears the list before it fills it.
         /// </summary>
-        public static List<OutLineForCol> TheRevenantNominations = new List<OutLineForCol>();
+        public static List<OutLineForCol> CatalogEntries = new List<OutLineForCol>();
         public class OutLineForCol
         {
             public string Title { get; set; }
@@ -104,22 +104,22 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             PdfDocument sourcePdf = new PdfDocument(new PdfReader(tempPdf));
             var tempOutLines = sourcePdf.GetOutlines(true);
             var tempTree = sourcePdf.GetCatalog().GetNameTree(PdfName.Dests);
-            TheRevenantNominations.Clear();
+            CatalogEntries.Clear();
             // Flattens the outline tree into title and page pairs; the page numbers are counted
             // within the original file, before any catalog pages are added.
             InitListOutLines(tempOutLines, sourcePdf, tempTree);
 
             //插入目录
             var catalogPdfFile = rootPath + "\\catalogPdf.pdf";
-            CreateCatalogPdfOnly(catalogPdfFile, TheRevenantNominations);
+            CreateCatalogPdfOnly(catalogPdfFile, CatalogEntries);
             var allPdf = new PdfDocument(new PdfWriter(sourcePDfFile));
-            var resumtheWatch = new PdfMerger(allPdf);
+            var merger = new PdfMerger(allPdf);
             var catalogPdf = new PdfDocument(new PdfReader(catalogPdfFile));
-            resumtheWatch.Merge(catalogPdf, 1, catalogPdf.GetNumberOfPages());
+            merger.Merge(catalogPdf, 1, catalogPdf.GetNumberOfPages());
             // The catalog pages are merged first, so every original page moves back by the number
             // of catalog pages.
-            resumtheWatch.Merge(sourcePdf, 1, sourcePdf.GetNumberOfPages());
-            resumtheWatch.Close();
+            merger.Merge(sourcePdf, 1, sourcePdf.GetNumberOfPages());
+            merger.Close();
 
             catalogPdf.Close();
             sourcePdf.Close();
@@ -137,7 +137,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             {
                 var tempPageNumber = sourcePdf.GetPageNumber(root.GetDestination().GetDestinationPage(destsTree.GetNames())) + totalPage;
 
-                TheRevenantNominations.Add(new OutLineForCol { Title = outLineName, PageNum = tempPageNumber });
+                CatalogEntries.Add(new OutLineForCol { Title = outLineName, PageNum = tempPageNumber });
             }
             foreach (var tempOutLine in root.GetAllChildren())
             {

@@ -61,11 +61,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 // DataContext that is not SignaturePageModel, are ignored.
                 if (e.AddedItems.Count > 0)
                 {
-                    var p = e.AddedItems[0] as TabNode;
+                    var node = e.AddedItems[0] as TabNode;
                     var model = this.DataContext as SignaturePageModel;
-                    if (model != null && p != null)
+                    if (model != null && node != null)
                     {
-                        model.SelectedNode = p;
+                        model.SelectedNode = node;
                     }
                 }
 

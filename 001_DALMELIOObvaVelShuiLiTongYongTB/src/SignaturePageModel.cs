@@ -13,29 +13,29 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
     /// </summary>
     class SignaturePageModel : NotifyModel
     {
-        private ObservableCollection<TabNode> _nodes;
+        private ObservableCollection<TabNode> _tabNodes;
 
 
         public ObservableCollection<TabNode> TabNodes
         {
-            get { return _nodes; }
+            get { return _tabNodes; }
             set
             {
-                if (Equals(_nodes, value))
+                if (Equals(_tabNodes, value))
                     return;
-                _nodes = value;
+                _tabNodes = value;
                 RaisePropertyChanged("TabNodes");
             }
         }
 
         public TabNode SelectedNode
         {
-            get { return this._node; }
+            get { return this._selectedNode; }
             set
             {
-                if (Equals(this._node, value))
+                if (Equals(this._selectedNode, value))
                     return;
-                this._node = value;
+                this._selectedNode = value;
                 RaisePropertyChanged("SelectedNode");
             }
         }
@@ -46,7 +46,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             try
             {
                 TabNodes = tabs;
-                PropertyChanged += TemplatePageModel_PropertyChanged;
+                PropertyChanged += SignaturePageModel_PropertyChanged;
                 // The first tab is selected on open when there is one; an empty list leaves no tab
                 // selected.
                 if (TabNodes.Count > 0)
@@ -65,7 +65,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
         /// Every change of SelectedNode loads that node's file again through the shared SignBrowser
         /// cache.
         /// </summary>
-        void TemplatePageModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void SignaturePageModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "SelectedNode")
             {
@@ -73,7 +73,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
             }
         }
 
-        private TabNode _node;
+        private TabNode _selectedNode;
     }
 
 }

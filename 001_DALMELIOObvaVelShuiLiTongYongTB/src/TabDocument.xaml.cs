@@ -44,8 +44,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB
                 {
                     if (nav.ChdItems != null && nav.ChdItems.Count > 0)
                     {
-                        var document = new TabDocument(nav.ChdItems);
-                        nav.Viewer = document;
+                        nav.Viewer = new TabDocument(nav.ChdItems);
                     }
                     else if (File.Exists(nav.FilePath))
                     {
