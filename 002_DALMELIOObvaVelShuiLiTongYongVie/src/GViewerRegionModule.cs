@@ -128,21 +128,21 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
         /// <summary>
         /// pageModel
         /// </summary>
-        private TabDocumentPageModel pageMode { get; set; }
+        private TabDocumentPageModel pageModel { get; set; }
         public override WpfPageModel AcceptAndOpen(string filepath)
         {
-            pageMode = new TabDocumentPageModel(filepath);
+            pageModel = new TabDocumentPageModel(filepath);
             //添加导出按钮
             ServiceManager.ViewerWorkBenchService.ToolPads.Add(new NavTool("导出")
             {
                 IcoImage = "导出",
-                Command = pageMode.ExportCommand
+                Command = pageModel.ExportCommand
             });
             //添加打印按钮
             ServiceManager.ViewerWorkBenchService.ToolPads.Add(new NavTool("打印")
             {
                 IcoImage = "打印",
-                Command = pageMode.PrintCommand
+                Command = pageModel.PrintCommand
             });
 
             if (ServiceManager.IsDebug)
@@ -151,11 +151,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                 {
                     IcoImage = "临时目录",
                     Command =new RelayCommand((sender)=> {
-                        Process.Start(pageMode.TempFolder);
+                        Process.Start(pageModel.TempFolder);
                     })
                 });
             }
-            return pageMode;
+            return pageModel;
         }
     }
 }

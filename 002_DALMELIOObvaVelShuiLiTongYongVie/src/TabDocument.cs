@@ -209,19 +209,19 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                 {
                     if (CurNavBar != null)
                     {
-                        Microsoft.Win32.SaveFileDialog f = new Microsoft.Win32.SaveFileDialog();
-                        f.Filter = "pdf|*.pdf";
-                        f.FileName = $"{Path.GetFileNameWithoutExtension(BidPath)}_{CurNavBar.Title}";
-                        if (f.ShowDialog() == true)
+                        Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
+                        saveDialog.Filter = "pdf|*.pdf";
+                        saveDialog.FileName = $"{Path.GetFileNameWithoutExtension(BidPath)}_{CurNavBar.Title}";
+                        if (saveDialog.ShowDialog() == true)
                         {
                             // The document itself picked as the target is already there and stays.
-                            if (!string.Equals(Path.GetFullPath(f.FileName), Path.GetFullPath(CurNavBar.FilePath), StringComparison.OrdinalIgnoreCase))
+                            if (!string.Equals(Path.GetFullPath(saveDialog.FileName), Path.GetFullPath(CurNavBar.FilePath), StringComparison.OrdinalIgnoreCase))
                             {
-                                if (System.IO.File.Exists(f.FileName))
+                                if (System.IO.File.Exists(saveDialog.FileName))
                                 {
-                                    System.IO.File.Delete(f.FileName);
+                                    System.IO.File.Delete(saveDialog.FileName);
                                 }
-                                System.IO.File.Copy(CurNavBar.FilePath, f.FileName, true);
+                                System.IO.File.Copy(CurNavBar.FilePath, saveDialog.FileName, true);
                             }
                             GMessageHelper.ShowSuccessInfo("导出成功！");
                         }
@@ -244,8 +244,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
                 {
                     if (CurNavBar != null && CurNavBar.Viewer != null)
                     {
-                        var path = CurNavBar.FilePath;
-                        (CurNavBar.Viewer as SignBrowser).PrintFile(path);
+                        (CurNavBar.Viewer as SignBrowser).PrintFile(CurNavBar.FilePath);
                     }
                 }, () =>
                 {
@@ -582,14 +581,14 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
         public UserControl OpenPDF(string path)
         {
 
-            var pdf = new SignBrowser() as UserControl;
-            (pdf as SignBrowser).LoadFile(path, true);
+            var pdf = new SignBrowser();
+            pdf.LoadFile(path, true);
             return pdf;
         }
-        private void CopyFile(DirectoryInfo path, string desPath)
+        private void CopyFile(DirectoryInfo sourceFolder, string desPath)
         {
-            string fullname = path.FullName;
-            var files = path.GetFiles();
+            string fullname = sourceFolder.FullName;
+            var files = sourceFolder.GetFiles();
             foreach (var f in files)
             {
                 var fileDes = f.FullName.Replace(fullname, desPath);

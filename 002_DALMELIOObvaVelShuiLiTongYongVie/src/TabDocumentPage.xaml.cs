@@ -26,11 +26,11 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 NavBar nav = (sender as TabControl)?.SelectedItem as NavBar;
-                TabDocumentPageModel pageMode = this.DataContext as TabDocumentPageModel;
-                if (nav != null && pageMode != null)
+                TabDocumentPageModel pageModel = this.DataContext as TabDocumentPageModel;
+                if (nav != null && pageModel != null)
                 {
-                    nav.Viewer = pageMode.OpenPDF(nav.FilePath);
-                    pageMode.CurNavBar = nav;
+                    nav.Viewer = pageModel.OpenPDF(nav.FilePath);
+                    pageModel.CurNavBar = nav;
                 }
             }));
             if (e != null)
@@ -43,10 +43,10 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.Viewer
         {
             try
             {
-                var mode = DataContext as TabDocumentPageModel;
-                if (mode != null)
+                var pageModel = DataContext as TabDocumentPageModel;
+                if (pageModel != null)
                 {
-                    tablecontrol.SelectedItem = mode.TabItems[0];
+                    tablecontrol.SelectedItem = pageModel.TabItems[0];
                 }
                 e.Handled = true;
             }
