@@ -35,7 +35,7 @@ namespace DALMELIO.ObvaVel.ShuiLi.TongYong.TB {
             try {
                 Percent = 0;
                 // The model listens to itself so that every Percent change refreshes MsgTime.
-                // Percent is already 0, so line 39 raises nothing, and MsgTime stays null until
+                // Percent is already 0, so setting it above raises nothing, and MsgTime stays null until
                 // progress first moves.
                 PropertyChanged += ProgressModel_PropertyChanged;
             } catch (Exception e) {
